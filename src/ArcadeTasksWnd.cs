@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Uses only GuiScreen behaviour.
+/// </summary>
+class ArcadeTasksWnd : GuiScreen
+{
+    
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+class BonusModel
+{
+   public BonusType Bonus;
+   public float Duration;
+   public int Weight;
+}

@@ -1,0 +1,111 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Offer shown after a loss to continue the run, priced or granted according to _type.
+/// </summary>
+internal class LooseItem : ExtMonoBeh
+{
+	[SerializeField]
+	private LooseItemType _type;
+
+	public UnityAction<LooseItemType> OnLoose;
+
+	private Text _price;
+
+	private UnityEngine.UI.Button _item1;
+
+	private Text txt_endless_adv;
+
+	private void Awake()
+	{
+		this._price = base.GetChild<Text>("txt_price");
+		this._item1 = base.GetChild<UnityEngine.UI.Button>("item1");
+		this.txt_endless_adv = base.GetChild<Text>("txt_continued_endless_adv");
+		UnityEngine.UI.Button componentInChildren = base.GetComponentInChildren<UnityEngine.UI.Button>();
+		if (componentInChildren != null)
+		{
+			componentInChildren.onClick.AddListener(new UnityAction(this.OnClick));
+		}
+	}
+
+	private void OnClick()
+	{
+		// The ad option grants the continue at once and then refreshes the label and remaining
+		// count.
+		if (this._type == LooseItemType.ContinueAd)
+		{
+			this.OnVideoFinished();
+			this.Refresh();
+		}
+		else
+		{
+			this.OnLoose(this._type);
+		}
+	}
+
+	private void OnVideoFinished()
+	{
+		this.OnLoose(this._type);
+		GameData.HaveAdvContinue = false;
+	}
+
+	/// <summary>
+	/// Each call raises the shared continue counter for priced types, so the price shown grows with
+	/// every Refresh.
+	/// </summary>
+	public void Refresh()
+	{
+		if (this._price != null)
+		{
+			if (this._type == LooseItemType.ContinueCoin)
+			{
+				GameData.ContinueCounter++;
+				this._price.text = TaldaTo.instance.GetCountDouble(DataStorage.Params.RibbonPrice[0], GameData.ContinueCounter).ToString();
+			}
+			if (this._type == LooseItemType.ContinueJems)
+			{
+				GameData.ContinueCounter++;
+				this._price.text = TaldaTo.instance.GetCountDouble(DataStorage.Params.RibbonPrice[1], GameData.ContinueCounter).ToString();
+			}
+		}
+		// Only endless runs, with neither an arcade mission nor a level, show the ad allowance;
+		// two ad continues are allowed, e.g. one used shows 1/2, and at two or more the ad item is
+		// hidden.
+		if (GameData.ArcadeMission == null && GameData.LevelData == null)
+		{
+			if (this.txt_endless_adv != null)
+			{
+				int num = 2;
+				if (GameData.EndlessVideoCount >= num)
+				{
+					this.txt_endless_adv.text = Lang.Get("txt_continue") + " （" + 0 + "/" + num + "）";
+				}
+				else
+				{
+					this.txt_endless_adv.text = string.Concat(new object[]
+					{
+						Lang.Get("txt_continue"),
+						" （",
+						num - GameData.EndlessVideoCount,
+						"/",
+						num,
+						"）"
+					});
+				}
+			}
+			if (this._item1 != null)
+			{
+				if (GameData.EndlessVideoCount >= 2)
+				{
+					this._item1.gameObject.SetActive(false);
+				}
+				else
+				{
+					this._item1.gameObject.SetActive(true);
+				}
+			}
+		}
+	}
+}
