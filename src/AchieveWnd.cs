@@ -37,7 +37,7 @@ class AchieveWnd : GuiScreen
         int ALevelScore = 0;
         for (int m=0; m<ALevelStorage.Levels.Count; m++)
         {
-            LevelScores sc = DataStorage.Player.GetAScores(ALevelStorage.Levels[m].Name);
+            ALevelScores sc = DataStorage.Player.GetAScores(ALevelStorage.Levels[m].Name);
             if (sc.Scores > 0)
                 ALevelScore++;
         }

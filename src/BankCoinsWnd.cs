@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Linq;
 using System;
 using UnityEngine.UI;
-using UnityEngine.Purchasing;
 
 /// <summary>
 /// Coin shop: three gem-priced packs and a video reward limited by a daily count and a 300-second

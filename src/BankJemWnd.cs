@@ -1,4 +1,3 @@
-using LitJsonMJ;
 using System;
 using System.Collections;
 using System.Linq;

@@ -1,4 +1,3 @@
-using LitJsonMJ;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.UI;

@@ -140,7 +140,7 @@ class BeeView: ExtMonoBeh
         _roadVertLimit = vert;
     }
 
-    public void DoUpdate(float dt, float addY)
+    public void DoUpdate(float dt, float addY = 0f)
     {
         if (_turbulentTime > -0.5f)
         {

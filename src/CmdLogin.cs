@@ -1,7 +1,6 @@
 using LitJson;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Networking;
 using utils;
 
 /// <summary>

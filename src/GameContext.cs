@@ -5,6 +5,7 @@ using VacuumShaders.CurvedWorld;
 /// Direction the curved world bends; Random lets the choice be made at run time.
 /// </summary>
 public enum BendDir {
+    Default, TopLeft, BottomLeft, South, BottomRight, Top,
     Left, Right, None, Random
 }
 /// <summary>
@@ -204,7 +205,7 @@ class GameContext : ScreenManager
                 if (tsk.Type == TaskType.NoBreak && !_road.Achiev.BreakUsed) tsk.Progress++;
             }
 
-            DataStorage.Player.SaveScores(level.Name, scores, best, _road.Achiev.IsComplete(level.AchievVal), GameData.ContinueCounter, GameData.TakedCoins);
+            DataStorage.Player.SaveScores(level.Name, scores, best, _road.Achiev.IsComplete(level.AchievVal), GameData.ContinueCounter, GameData.TakedCoins, 0);
         }
 
         Saver.DoSave();

@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Text;
 using LitJson;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class MJSDK : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using MoreMountains.NiceVibrations;
 using System;
 
 /// <summary>

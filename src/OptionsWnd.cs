@@ -1,4 +1,3 @@
-using MoreMountains.NiceVibrations;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
