@@ -146,7 +146,7 @@ namespace UnityEngine
             set { this = Euler(value); }
         }
 
-        private static float Wrap(float deg) { deg %= 360f; return deg < 0f ? deg + 360f : deg; }
+        private static float Wrap(float deg) { deg %= 360f; return deg < 0f ? deg + 360f : deg + 0f; }
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

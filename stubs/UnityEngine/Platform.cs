@@ -16,7 +16,8 @@ namespace UnityEngine
             : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXEditor : RuntimePlatform.LinuxEditor;
         public static NetworkReachability internetReachability => NetworkReachability.NotReachable;
         public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static string version => "1.0";
+        /// <summary>The running program's version.</summary>
+        public static string version => System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version?.ToString() ?? "";
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
 
@@ -25,6 +26,8 @@ namespace UnityEngine
             OpenedUrls.Add(url);
             Console.WriteLine("OpenURL: " + url);
         }
+
+        public static void Quit() => Console.WriteLine("Application.Quit");
     }
 
     public static class Debug
