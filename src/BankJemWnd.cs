@@ -179,12 +179,15 @@ class BankJemWnd : GuiScreen
         }
         else if ("btn_buy1" == btn)
         {
+            OnBuy(1);
         }
         else if ("btn_buy2" == btn)
         {
+            OnBuy(2);
         }
         else if ("btn_buy3" == btn)
         {
+            OnBuy(3);
         }
         else
         {
@@ -193,8 +196,8 @@ class BankJemWnd : GuiScreen
     }
 
     /// <summary>
-    /// Adds gems only for products whose BuyType is IAP; other buy types fall through with no
-    /// effect.
+    /// Buys from the store only products whose BuyType is IAP; other buy types fall through with no
+    /// effect. The verified purchase adds the gems.
     /// </summary>
     void OnBuy(int nType)
     {
@@ -205,9 +208,7 @@ class BankJemWnd : GuiScreen
 
         if (product.BuyType == ResType.IAP)
         {
-            DataStorage.Player.AddJems(product.Value);
-
-            ShowParams();
+            DataLoader.Purchase(sku, paid => ShowParams());
         }
 
     }

@@ -98,6 +98,11 @@ class BankSubWnd : GuiScreen
         }
         else if ("btn_Buy" == btn)
         {
+            DataLoader.Purchase(Inapps.subscription.ToString(), paid =>
+            {
+                if (paid) PlayerPrefs.SetInt("TaldaTo_Subscribe", 1);
+                ShowParams();
+            });
         }
         else if ("btn_Get" == btn)
         {

@@ -93,6 +93,10 @@ class BoostItem : ExtMonoBeh
         }
 
         DataStorage.Player.Pay(ResType.Coin, index, ResPlace.Equip, _type.ToString());
+        if (fine >= 0)
+        {
+            GameData.Equips[fine] = _type;
+        }
     }
 
     void Update()

@@ -33,5 +33,6 @@ class CmdLogin : NetGetCommand
 			var r = top[i];
 			var vid = r.GetKey("vid");
 		}
+		_cb?.Invoke();
 	}
 }

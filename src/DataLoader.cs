@@ -1,9 +1,11 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using utils;
 using UnityEngine.Analytics;
 using System.Linq;
+using Stores;
 
 /// <summary>
 /// Persistent singleton that loads data, tracks the game mode and handles purchase and remote
@@ -82,6 +84,24 @@ internal class DataLoader : ExtMonoBeh
 	}
 
 	private readonly Dictionary<string, string> _purchases = new Dictionary<string, string>();
+
+	/// <summary>
+	/// Asks the store for sku. A paid answer is recorded under its transaction and verified, which
+	/// grants the product; the current screen then says whether the purchase went through.
+	/// </summary>
+	public static void Purchase(string sku, Action<bool> onDone)
+	{
+		InappManager.instance.Purchase(sku, (transactionId, paid) =>
+		{
+			if (paid)
+			{
+				Instance._purchases[transactionId] = sku;
+				Instance.OnPurchaseVerified(transactionId, "purchased");
+			}
+			ScreenManager.CurManager.SwitchScreen(paid ? "message txt_shop_buysuccess" : "message txt_shop_buyfailed");
+			if (onDone != null) onDone(paid);
+		});
+	}
 
 	private void OnPurchaseVerified(string transactionId, string state)
 	{

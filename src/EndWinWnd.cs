@@ -64,8 +64,8 @@ class EndWinWnd : GuiScreen
             InterimContext.LoadScene("menu");
 
             // Level is zero-based here (the ribbon shows Level + 1), so the next level is only
-            // loaded while below the set's level count.
-            if (GameData.Level < LevelStorage.Sets[GameData.Set].Levels.Count)
+            // loaded while one exists after it in the set.
+            if (GameData.Level + 1 < LevelStorage.Sets[GameData.Set].Levels.Count)
             {
                 GameData.Level++;
                 InterimContext.LoadScene("runner");
@@ -194,7 +194,7 @@ class EndWinWnd : GuiScreen
             _topStars[2].enabled = levelScores.Rewarded[2] || score > 0 && score >= level.Star2;
             _topStars[2].fillAmount = levelScores.Rewarded[2] ? 1 : (float)(score - level.Star2) / (level.Star3 - level.Star2);
 
-            _btnNext.SetActive(GameData.Level < LevelStorage.Sets[GameData.Set].Levels.Count);
+            _btnNext.SetActive(GameData.Level + 1 < LevelStorage.Sets[GameData.Set].Levels.Count);
         }
         else
         {

@@ -5,7 +5,7 @@ class InappButton:ExtMonoBeh{
     [SerializeField] Inapps _sku;
 
     /// <summary>
-    /// Needs a Button on the same object; the click handler does nothing.
+    /// Needs a Button on the same object; a click buys the product from the store.
     /// </summary>
     void Awake()
     {
@@ -15,5 +15,6 @@ class InappButton:ExtMonoBeh{
 
     void OnBuyClick()
     {
+        DataLoader.Purchase(_sku.ToString(), null);
     }
 }

@@ -97,7 +97,7 @@ class NodeEndResult : GuiScreen
             InterimContext.LoadScene("menu");
 
             // Advances only while another level exists in the current set.
-            if (GameData.Level < LevelStorage.Sets[GameData.Set].Levels.Count)
+            if (GameData.Level + 1 < LevelStorage.Sets[GameData.Set].Levels.Count)
             {
                 GameData.Level++;
                 InterimContext.LoadScene("runner");

@@ -27,8 +27,10 @@ class NodeEndTask : GuiScreen
         base.OnShow();
         _end = Parent as EndPopup;
         _game = _end.Parent as GameWnd;
-        // The task bar is rebuilt on each show from GameData.UserArcadeTask.
-        _task.Setup(GameData.UserArcadeTask, true);
+        // The task bar is rebuilt on each show from GameData.UserArcadeTask; a campaign level has
+        // none, and the bar is hidden.
+        _task.Visible = GameData.UserArcadeTask != null;
+        if (_task.Visible) _task.Setup(GameData.UserArcadeTask, true);
         for (int i = 0; i < _looseItems.Length; i++) _looseItems[i].Refresh();
     }
 

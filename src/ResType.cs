@@ -13,5 +13,5 @@ public enum ResPlace
 
 public enum Inapps
 {
-    jems1, jems2, jems3, remove_ads
+    jems1, jems2, jems3, remove_ads, subscription
 }

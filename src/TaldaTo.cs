@@ -150,14 +150,14 @@ public class TaldaTo : MonoBehaviour
         int nTime = PlayerPrefs.GetInt("TaldaTo_Interstitial_Time", 0);
         int interstitial_time = Convert.ToInt32(MJSDK.instance.getJsonGame("interstitial_time", "0"));
         // After interstitial_time seconds without a video, every interstitial_space-th call shows
-        // an ad; with the default space of 0 the modulo throws.
+        // an ad; with the default space of 0 (no remote config) none shows.
         if (nTime >= interstitial_time)
         {
             int nEndCount = PlayerPrefs.GetInt("TaldaTo_Interstitial_EndCount", 0);
             nEndCount++;
             PlayerPrefs.SetInt("TaldaTo_Interstitial_EndCount", nEndCount);
             int interstitial_space = Convert.ToInt32(MJSDK.instance.getJsonGame("interstitial_space", "0"));
-            if (nEndCount % interstitial_space == 0)
+            if (interstitial_space > 0 && nEndCount % interstitial_space == 0)
             {
                 Debug.Log("MJ_Unity interstitialShow ok");
                 PrileTor.instance.ShowInterstitial(null, "插屏");
