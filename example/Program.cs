@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Program
+public static class Program
 {
     static int Main()
     {
@@ -43,7 +43,7 @@ static class Program
     /// The loading scene's objects: the data loader, the context with its screen and the
     /// publisher singletons.
     /// </summary>
-    static void BuildLoading()
+    public static void BuildLoading()
     {
         new GameObject("DataLoader").AddComponent<DataLoader>();
         var context = new GameObject("LoadingContext");

@@ -34,7 +34,14 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
+        /// <summary>Every error logged, exceptions from messages and coroutines among them, for the host to read.</summary>
+        public static readonly System.Collections.Generic.List<object> Errors = new System.Collections.Generic.List<object>();
+
+        public static void LogError(object message)
+        {
+            Errors.Add(message);
+            Console.Error.WriteLine("Error: " + message);
+        }
     }
 
     /// <summary>No keyboard, mouse or touch: nothing is ever pressed.</summary>

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (not rebuilt): Resources, TextAsset, ScriptableObject over the data folder next to the program.
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -7,9 +8,14 @@ namespace UnityEngine
     {
         static readonly string[] TextExtensions = { ".json", ".txt", ".bytes", "" };
 
+        /// <summary>Assets the host puts in the build by path (a test's blank placeholder prefabs); none ship.</summary>
+        public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
+
         /// <summary>Text assets and ScriptableObjects (filled from path.json) load from files; other assets are not shipped, so null.</summary>
         public static T Load<T>(string path) where T : Object
         {
+            if (Assets.TryGetValue(path, out Object placed) && placed is T asset)
+                return asset;
             string root = Path.Combine(System.AppContext.BaseDirectory, "Resources", path);
             if (typeof(T) == typeof(TextAsset))
             {
@@ -19,9 +25,9 @@ namespace UnityEngine
             }
             else if (typeof(ScriptableObject).IsAssignableFrom(typeof(T)) && File.Exists(root + ".json"))
             {
-                var asset = (T)JsonUtility.FromJson(File.ReadAllText(root + ".json"), typeof(T));
-                asset.name = Path.GetFileName(path);
-                return asset;
+                var filled = (T)JsonUtility.FromJson(File.ReadAllText(root + ".json"), typeof(T));
+                filled.name = Path.GetFileName(path);
+                return filled;
             }
             return null;
         }

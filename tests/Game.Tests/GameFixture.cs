@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game's statics load once per process: the loading scene is played through to the menu as
+/// the start does, with prefs in a temporary file and the server stand-in on loopback.
+/// </summary>
+public sealed class GameFixture : IDisposable
+{
+    public readonly Stubs.GameServer Server;
+
+    public GameFixture()
+    {
+        var dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PREFS_FILE", Path.Combine(dir, "prefs.json"));
+        PlayerPrefs.Reload();
+        Server = Stubs.GameServer.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+        bool menu = false;
+        EngineHost.RegisterScene("loading", Program.BuildLoading);
+        EngineHost.RegisterScene("menu", () => menu = true);
+        SceneManager.LoadScene("loading");
+        for (int i = 0; i < 3000 && !menu; i++)
+        {
+            EngineHost.Frame();
+        }
+        Assert.True(menu, "the loading scene never asked for the menu");
+    }
+
+    public void Dispose()
+    {
+        Server.Dispose();
+    }
+}
+
+[CollectionDefinition("game")]
+public class GameCollection : ICollectionFixture<GameFixture>
+{
+}
+
+/// <summary>
+/// Builds the few named children a screen or item looks up, before its Awake runs.
+/// </summary>
+public static class Ui
+{
+    /// <summary>
+    /// A child object of parent (or a root object) carrying T, with one child per (name, type)
+    /// pair; T's Awake runs once the children exist.
+    /// </summary>
+    public static T Add<T>(Component parent, string name, params (string name, Type type)[] kids) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        if (parent != null)
+        {
+            go.transform.SetParent(parent.transform, false);
+        }
+        foreach (var kid in kids)
+        {
+            var k = new GameObject(kid.name);
+            k.transform.SetParent(go.transform, false);
+            if (kid.type != null)
+            {
+                k.AddComponent(kid.type);
+            }
+        }
+        var t = go.AddComponent<T>();
+        go.SetActive(true);
+        return t;
+    }
+
+    /// <summary>
+    /// Clicks the named button under root as a player would.
+    /// </summary>
+    public static void Click(Component root, string name)
+    {
+        foreach (var b in root.GetComponentsInChildren<UnityEngine.UI.Button>(true))
+        {
+            if (b.name == name)
+            {
+                b.onClick.Invoke();
+                return;
+            }
+        }
+        throw new ArgumentException("no button " + name);
+    }
+}
