@@ -93,6 +93,26 @@ static class LevelStorage
             Load(s, "levels/", ar);
             Sets[s.Id] = s;
         }
+
+        Load(_easy, DataStorage.Blocks.easy);
+        Load(_normal, DataStorage.Blocks.normal);
+        Load(_hard, DataStorage.Blocks.hard);
+    }
+
+    /// <summary>
+    /// Each params/blocks entry becomes a one-block level: its prefab at distance 0, its len as the
+    /// level's distance.
+    /// </summary>
+    private static void Load(SetModel set, List<BlockModel> blocks)
+    {
+        for (var i = 0; i < blocks.Count; ++i)
+        {
+            var level = new LevelModel();
+            level.Name = blocks[i].prefab;
+            level.Dist = blocks[i].len;
+            level.Blocks.Add(new ObstacleData { prefab = blocks[i].prefab });
+            set.Levels.Add(level);
+        }
     }
 
     private static void Load(SetModel set, string path, utils.JSONArray ar)

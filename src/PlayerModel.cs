@@ -216,7 +216,7 @@ class PlayerModel : IWantSave
 		for (int i = 0; i < Tasks.Count; i++)
 		{
 			var task = Tasks[i];
-			if (task.Type == TaskType.None)
+			if (task.Type == TaskType.None && task.Timer <= Helper.TimeStamp)
 			{
 				task.Timer = 0;
 				// Range with ints excludes the upper bound, so types are 1 to 10.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Resources loads cached by path, a missing asset included.
+/// Resources loads cached by path; a missing asset is looked up again next time.
 /// </summary>
 static class ResStorage
 {
@@ -25,7 +25,7 @@ static class ResStorage
         if (!cache.TryGetValue(path, out res))
         {
             res = Resources.Load<T>(path);
-            cache[path] = res;
+            if (res != null) cache[path] = res;
         }
         return res;
     }

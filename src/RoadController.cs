@@ -9,6 +9,10 @@ internal class RoadController : RunnerController
 {
 	private int _wave;
 	private readonly List<BlockView> _blocks = new List<BlockView>();
+	/// <summary>
+	/// Where the laid road ends; it moves with the blocks, which move like the run's distance.
+	/// </summary>
+	private float _roadEnd;
 	private readonly Queue<KeyValuePair<float, CarType>> _dodges = new Queue<KeyValuePair<float, CarType>>();
 
 	public RoadController(CurvedWorld_Controller curve)
@@ -33,15 +37,16 @@ internal class RoadController : RunnerController
 		}
 
 		_blocks.Clear();
+		_roadEnd = 0f;
 
-		for (int i = 0; i < Level.Blocks.Count; i++)
+		// A survival run has no level; its road is laid wave by wave.
+		if (Level == null)
 		{
-			BlockView blockView = Helper.Clone<BlockView>(ResStorage.GetPrefab("blocks/" + Level.Blocks[i].prefab));
-			blockView.Visible = true;
-			blockView.transform.position = new Vector3(0, 0, Level.Blocks[i].dist);
-
-			_blocks.Add(blockView);
+			GenerateNextWave();
+			return;
 		}
+
+		AddBlocks(Level);
 
 		RandomizeBonus(CarType.Coin, Level.CoinsCount);
 		RandomizeBonus(CarType.Helmet, Level.HelmetCount);
@@ -79,6 +84,13 @@ internal class RoadController : RunnerController
 		{
 			_blocks[i].DoUpdate(dt, vel);
 		}
+
+		_roadEnd -= dt * (EnvSpeed + vel);
+		// Survival lays the next wave once the bee reaches the road's last block.
+		if (Level == null && _blocks[_blocks.Count - 1].transform.position.z <= Bee.Pos)
+		{
+			GenerateNextWave();
+		}
 	}
 
 	public override float TakeDodge(float val, CarType car)
@@ -107,6 +119,35 @@ internal class RoadController : RunnerController
 		}
 
 		WaveModel wave = DataStorage.Params.Waves[_wave];
+		// A wave lays its easy blocks first, then its normal and hard ones.
+		AddBlocks(Difficulty.Easy, wave.EasyCount);
+		AddBlocks(Difficulty.Normal, wave.NormalCount);
+		AddBlocks(Difficulty.Hard, wave.HardCount);
+	}
+
+	private void AddBlocks(Difficulty difficulty, int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			AddBlocks(LevelStorage.GetDiffBlock((int)difficulty));
+		}
+	}
+
+	/// <summary>
+	/// Lays the level's blocks from the road's end and moves the end on by the level's distance.
+	/// </summary>
+	private void AddBlocks(LevelModel level)
+	{
+		for (int i = 0; i < level.Blocks.Count; i++)
+		{
+			BlockView blockView = Helper.Clone<BlockView>(ResStorage.GetPrefab("blocks/" + level.Blocks[i].prefab));
+			blockView.Visible = true;
+			blockView.transform.position = new Vector3(0, 0, _roadEnd + level.Blocks[i].dist);
+
+			_blocks.Add(blockView);
+		}
+
+		_roadEnd += level.Dist;
 	}
 
 	public override void CarsSoundPause(bool pause)

@@ -94,7 +94,8 @@ internal class RunnerController
 
 		_bee.Sounds.SetPlaying("fly", true);
 
-		_sideSample = Helper.Load<RoadChunk>("enveronment/siding/" + Level.Siding);
+		// A survival run has no level and flies by the campaign's forest.
+		_sideSample = Helper.Load<RoadChunk>("enveronment/siding/" + (Level != null ? Level.Siding : "forest"));
 		_sideSample.Visible = true;
 		// Six side chunks, 60 units apart from 0 to 300, are recycled in UpdateCurves.
 		for (int i = 0; i < 6; i++)
@@ -306,7 +307,8 @@ internal class RunnerController
 
 		_achievs.AddTime(dt);
 
-		if (_curDist >= Level.Dist)
+		// A survival run has no end distance; it ends only by losing.
+		if (Level != null && _curDist >= Level.Dist)
 			GameContext.Instance.GameFinish();
 	}
 

@@ -91,8 +91,8 @@ internal class TaskItem : ExtMonoBeh
 		if (this._task.Type == 0)
 		{
 			this._empty.Visible = true;
-			this._empty.Setup(this._task);
 			this._progress.Visible = false;
+			this._empty.Setup(this._task);
 			return;
 		}
 		this._progress.Visible = true;
@@ -108,8 +108,8 @@ internal class TaskItem : ExtMonoBeh
 		if (this._arcade.Task.Type == 0)
 		{
 			this._empty.Visible = true;
-			this._empty.Setup(this._arcade);
 			this._progress.Visible = false;
+			this._empty.Setup(this._arcade);
 			return;
 		}
 		this._progress.Visible = true;

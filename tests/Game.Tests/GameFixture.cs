@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,6 +14,13 @@ using Xunit;
 public sealed class GameFixture : IDisposable
 {
     public readonly Stubs.GameServer Server;
+
+    /// <summary>
+    /// What the new player had right after loading, before any test changed it.
+    /// </summary>
+    public readonly string[] NewFlyers;
+    public readonly int NewTasks;
+    public readonly int NewArcadeTasks;
 
     public GameFixture()
     {
@@ -30,6 +38,9 @@ public sealed class GameFixture : IDisposable
             EngineHost.Frame();
         }
         Assert.True(menu, "the loading scene never asked for the menu");
+        NewFlyers = DataStorage.Player.Bugs.Select(b => b.Id).ToArray();
+        NewTasks = DataStorage.Player.Tasks.Count(t => t.Type != TaskType.None);
+        NewArcadeTasks = DataStorage.Player.ArcadeTasks.Count(t => t.Task.Type != ArcadeTaskType.None);
     }
 
     public void Dispose()

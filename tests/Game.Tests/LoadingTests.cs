@@ -1,16 +1,22 @@
-using System.Linq;
 using Xunit;
 
 [Collection("game")]
 public class LoadingTests
 {
+    private readonly GameFixture _fixture;
+
+    public LoadingTests(GameFixture fixture)
+    {
+        _fixture = fixture;
+    }
+
     [Fact]
     public void LoadingSceneLoadsDataAndGivesTheNewPlayerTheFreeFlyerAndTasks()
     {
         Assert.True(DataStorage.IsLoaded);
         Assert.True(DataLoader.Instance.IsLoaded);
-        Assert.Equal(new[] { "bee0" }, DataStorage.Player.Bugs.Select(b => b.Id));
-        Assert.Equal(3, DataStorage.Player.Tasks.Count(t => t.Type != TaskType.None));
-        Assert.Equal(3, DataStorage.Player.ArcadeTasks.Count(t => t.Task.Type != ArcadeTaskType.None));
+        Assert.Equal(new[] { "bee0" }, _fixture.NewFlyers);
+        Assert.Equal(3, _fixture.NewTasks);
+        Assert.Equal(3, _fixture.NewArcadeTasks);
     }
 }
