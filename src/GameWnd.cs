@@ -375,6 +375,7 @@ class GameWnd : GuiScreen
                 GameContext.Controller.Bee.ShowIDDQD(2.5f);
                 GameContext.Controller.Bee.SetStartSpeed();
             }
+            GameData.ContinueCounter++;
         }
         GameContext.Controller.Bee.Visible = true;
         GameContext.Controller.CarsSoundPause(false);

@@ -52,8 +52,8 @@ internal class LooseItem : ExtMonoBeh
 	}
 
 	/// <summary>
-	/// Each call raises the shared continue counter for priced types, so the price shown grows with
-	/// every Refresh.
+	/// Priced types show the price at the shared continue counter, which grows with every continue
+	/// taken, as NodeEnd checks and GameWnd charges it.
 	/// </summary>
 	public void Refresh()
 	{
@@ -61,12 +61,10 @@ internal class LooseItem : ExtMonoBeh
 		{
 			if (this._type == LooseItemType.ContinueCoin)
 			{
-				GameData.ContinueCounter++;
 				this._price.text = TaldaTo.instance.GetCountDouble(DataStorage.Params.RibbonPrice[0], GameData.ContinueCounter).ToString();
 			}
 			if (this._type == LooseItemType.ContinueJems)
 			{
-				GameData.ContinueCounter++;
 				this._price.text = TaldaTo.instance.GetCountDouble(DataStorage.Params.RibbonPrice[1], GameData.ContinueCounter).ToString();
 			}
 		}

@@ -138,8 +138,8 @@ class NodeEndResult : GuiScreen
                     _progress.value = cur * 0.2f;
                 }
 
-                // This casts to ArcadeController without a type check, unlike OnShow.
-                int gold = Mathf.Min((GameContext.Controller as ArcadeController).Blocks, 1000);
+                // Only an ArcadeController run has blocks; other runs get the minimum.
+                int gold = Mathf.Min((GameContext.Controller as ArcadeController)?.Blocks ?? 0, 1000);
                 gold = gold > _MixGold ? gold : _MixGold;
                 if (PlayerPrefs.GetInt("TaldaTo_Subscribe", 0) == 1)
                 {

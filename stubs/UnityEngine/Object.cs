@@ -114,12 +114,16 @@ namespace UnityEngine
         static readonly MethodInfo CloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         /// <summary>Unity copies serialized values: references into the copied tree point at the copies,
-        /// lists and serializable objects are copied, runtime delegates are not.</summary>
+        /// lists and serializable objects are copied; runtime delegates are not, a component's keep
+        /// their initial values.</summary>
         static void RemapFields(object obj, System.Type type, Dictionary<Object, Object> map)
         {
+            object fresh = null;
             for (System.Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.FieldType.IsPrimitive && f.FieldType != typeof(string))
+                    if (typeof(System.Delegate).IsAssignableFrom(f.FieldType) && obj is Component)
+                        f.SetValue(obj, f.GetValue(fresh ??= System.Activator.CreateInstance(type, true)));
+                    else if (!f.FieldType.IsPrimitive && f.FieldType != typeof(string))
                         f.SetValue(obj, CopyValue(f.GetValue(obj), map));
         }
 
