@@ -71,7 +71,7 @@ public class SurvivalTests
         EngineHost.RegisterScene("runner", () => context = BuildRunner());
 
         var menu = new GameObject("menu").AddComponent<ScreenManager>();
-        var map = Ui.Add<MapWnd>(menu, "map", ("btn_survival0", typeof(Button)));
+        var map = Ui.Add<MapWnd>(menu, "map", ("map0", typeof(MapPicContainer)), ("btn_survival0", typeof(Button)));
         map.Nodes = new[] { new GameObject("node_near"), new GameObject("node_middle"), new GameObject("node_far") };
         EngineHost.Frame();
         Ui.Click(map, "btn_survival0");
