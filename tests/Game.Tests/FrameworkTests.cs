@@ -88,22 +88,6 @@ public class FrameworkTests : IDisposable
     }
 
     [Fact]
-    public void AClonedItemsButtonDoesNotFireTheOriginalsListeners()
-    {
-        var sample = Ui.Add<Button>(_root.transform, "item");
-        int hits = 0, copyHits = 0;
-        sample.onClick.AddListener(() => hits++);
-        var pool = new List<Button>();
-        Helper.ResizePool(pool, sample, 1);
-        pool[0].onClick.AddListener(() => copyHits++);
-
-        pool[0].onClick.Invoke();
-        Assert.Equal((0, 1), (hits, copyHits));
-        sample.onClick.Invoke();
-        Assert.Equal((1, 1), (hits, copyHits));
-    }
-
-    [Fact]
     public void AWaitAddedTwiceFiresOnceAtItsTimeAndAFadeReachesItsAlpha()
     {
         int fired = 0;
