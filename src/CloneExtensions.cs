@@ -18,6 +18,6 @@ static class CloneExtensions
 
     public static GameObject Clone(this GameObject src)
     {
-        return Object.Instantiate(src, src.transform.parent);
+        return Helper.Clone(src, src.transform.parent);
     }
 }

@@ -18,13 +18,6 @@ class ExtMonoBeh : MonoBehaviour
     /// </summary>
     public T GetChild<T>(string name) where T : Component
     {
-        foreach (var c in GetComponentsInChildren<T>(true))
-        {
-            if (c.gameObject.name == name)
-            {
-                return c;
-            }
-        }
-        return null;
+        return Helper.GetChild<T>(gameObject, name);
     }
 }

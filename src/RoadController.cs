@@ -10,9 +10,9 @@ internal class RoadController : RunnerController
 	private int _wave;
 	private readonly List<BlockView> _blocks = new List<BlockView>();
 	/// <summary>
-	/// Where the laid road ends; it moves with the blocks, which move like the run's distance.
+	/// Road laid past the last block: the rest of that block's level.
 	/// </summary>
-	private float _roadEnd;
+	private float _roadTail;
 	private readonly Queue<KeyValuePair<float, CarType>> _dodges = new Queue<KeyValuePair<float, CarType>>();
 
 	public RoadController(CurvedWorld_Controller curve)
@@ -37,7 +37,6 @@ internal class RoadController : RunnerController
 		}
 
 		_blocks.Clear();
-		_roadEnd = 0f;
 
 		// A survival run has no level; its road is laid wave by wave.
 		if (Level == null)
@@ -85,7 +84,6 @@ internal class RoadController : RunnerController
 			_blocks[i].DoUpdate(dt, vel);
 		}
 
-		_roadEnd -= dt * (EnvSpeed + vel);
 		// Survival lays the next wave once the bee reaches the road's last block.
 		if (Level == null && _blocks[_blocks.Count - 1].transform.position.z <= Bee.Pos)
 		{
@@ -134,20 +132,22 @@ internal class RoadController : RunnerController
 	}
 
 	/// <summary>
-	/// Lays the level's blocks from the road's end and moves the end on by the level's distance.
+	/// Lays the level's blocks where the laid road ends: at 0 on an empty road, else past the last
+	/// block by the rest of its level.
 	/// </summary>
 	private void AddBlocks(LevelModel level)
 	{
+		float start = _blocks.Count > 0 ? _blocks[_blocks.Count - 1].transform.position.z + _roadTail : 0f;
 		for (int i = 0; i < level.Blocks.Count; i++)
 		{
 			BlockView blockView = Helper.Clone<BlockView>(ResStorage.GetPrefab("blocks/" + level.Blocks[i].prefab));
 			blockView.Visible = true;
-			blockView.transform.position = new Vector3(0, 0, _roadEnd + level.Blocks[i].dist);
+			blockView.transform.position = new Vector3(0, 0, start + level.Blocks[i].dist);
 
 			_blocks.Add(blockView);
 		}
 
-		_roadEnd += level.Dist;
+		_roadTail = level.Dist - (level.Blocks.Count > 0 ? level.Blocks[level.Blocks.Count - 1].dist : 0f);
 	}
 
 	public override void CarsSoundPause(bool pause)
