@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -73,12 +74,7 @@ public static class Ui
         }
         foreach (var kid in kids)
         {
-            var k = new GameObject(kid.name);
-            k.transform.SetParent(go.transform, false);
-            if (kid.type != null)
-            {
-                k.AddComponent(kid.type);
-            }
+            Kid(go, kid.name, kid.type);
         }
         var t = go.AddComponent<T>();
         go.SetActive(true);
@@ -99,5 +95,70 @@ public static class Ui
             }
         }
         throw new ArgumentException("no button " + name);
+    }
+
+    /// <summary>
+    /// A child object of parent, carrying type when one is given.
+    /// </summary>
+    public static GameObject Kid(GameObject parent, string name, Type type = null)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        if (type != null)
+        {
+            go.AddComponent(type);
+        }
+        return go;
+    }
+
+    /// <summary>
+    /// Blank placeholders where a run loads its prefabs: the current flyer, its effects and
+    /// sounds, the forest siding and the road blocks.
+    /// </summary>
+    public static void RunnerPrefabs()
+    {
+        var flyer = DataStorage.Bugs[DataStorage.Flyers[DataStorage.Player.Flyer]].prefab;
+        Prefab("flyers/" + flyer, typeof(BeeView), ("bee", typeof(Animation)));
+        Prefab("player_fx", typeof(PlayerFxes));
+        Prefab("player_sounds", typeof(PlayerSounds));
+        Prefab("enveronment/siding/forest", typeof(RoadChunk));
+        foreach (var b in new[] { "e1", "e2", "n1", "n2", "h1" })
+        {
+            Prefab("blocks/" + b, typeof(BlockView));
+        }
+    }
+
+    /// <summary>
+    /// A blank inactive placeholder prefab at path, carrying type with the named kids and one
+    /// child for each serialized object field it leaves empty; kept for the whole process.
+    /// </summary>
+    private static void Prefab(string path, Type type, params (string name, Type type)[] kids)
+    {
+        if (Resources.Assets.ContainsKey(path))
+        {
+            return;
+        }
+        var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+        go.SetActive(false);
+        UnityEngine.Object.DontDestroyOnLoad(go);
+        foreach (var k in kids)
+        {
+            Kid(go, k.name, k.type);
+        }
+        var c = go.AddComponent(type);
+        foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+        {
+            if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null
+                && (f.FieldType == typeof(GameObject) || f.FieldType.IsSubclassOf(typeof(Component))))
+            {
+                var k = Kid(go, f.Name);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? k : (object)k.AddComponent(f.FieldType));
+            }
+        }
+        if (c is RoadChunk chunk)
+        {
+            chunk.Nodes = new[] { Kid(go, "chunk") };
+        }
+        Resources.Assets[path] = go;
     }
 }

@@ -17,55 +17,12 @@ public class RunJobsTests
     /// </summary>
     const string Arcade = "{\"settings\":{\"distance\":100000,\"siding\":\"forest\"},\"blocks\":[]}";
 
-    static GameObject Kid(GameObject parent, string name, Type type = null)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        if (type != null) go.AddComponent(type);
-        return go;
-    }
-
     /// <summary>
     /// Sets a serialized field as the scene or prefab data would.
     /// </summary>
     static void Set(object o, string field, object value)
     {
         o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-    }
-
-    /// <summary>
-    /// A blank inactive placeholder prefab at path, carrying type with the named kids and one
-    /// child for each serialized object field it leaves empty; kept for the whole process.
-    /// </summary>
-    static void Prefab(string path, Type type, params (string name, Type type)[] kids)
-    {
-        if (Resources.Assets.ContainsKey(path)) return;
-        var go = new GameObject(path);
-        go.SetActive(false);
-        UnityEngine.Object.DontDestroyOnLoad(go);
-        foreach (var k in kids) Kid(go, k.name, k.type);
-        var c = go.AddComponent(type);
-        foreach (var f in type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance))
-        {
-            if (f.IsDefined(typeof(SerializeField)) && f.GetValue(c) == null
-                && (f.FieldType == typeof(GameObject) || f.FieldType.IsSubclassOf(typeof(Component))))
-            {
-                var k = Kid(go, f.Name);
-                f.SetValue(c, f.FieldType == typeof(GameObject) ? k : (object)k.AddComponent(f.FieldType));
-            }
-        }
-        if (c is RoadChunk chunk) chunk.Nodes = new[] { Kid(go, "chunk") };
-        Resources.Assets[path] = go;
-    }
-
-    static void Placeholders()
-    {
-        var flyer = DataStorage.Bugs[DataStorage.Flyers[DataStorage.Player.Flyer]].prefab;
-        Prefab("flyers/" + flyer, typeof(BeeView), ("bee", typeof(Animation)));
-        Prefab("player_fx", typeof(PlayerFxes));
-        Prefab("player_sounds", typeof(PlayerSounds));
-        Prefab("enveronment/siding/forest", typeof(RoadChunk));
-        foreach (var b in new[] { "e1", "e2", "n1", "n2", "h1" }) Prefab("blocks/" + b, typeof(BlockView));
     }
 
     /// <summary>
@@ -91,12 +48,12 @@ public class RunJobsTests
     {
         var go = new GameObject("GameContext");
         go.SetActive(false);
-        Kid(go, "Main Camera", typeof(Camera));
-        Kid(go, "PlayerLoader", typeof(PlayerLoader));
-        Kid(go, "GameMusic", typeof(AudioSource));
+        Ui.Kid(go, "Main Camera", typeof(Camera));
+        Ui.Kid(go, "PlayerLoader", typeof(PlayerLoader));
+        Ui.Kid(go, "GameMusic", typeof(AudioSource));
         var ctx = go.AddComponent<GameContext>();
-        ctx.NitroFx = Kid(go, "NitroFx");
-        ctx.RainFx = Kid(go, "RainFx");
+        ctx.NitroFx = Ui.Kid(go, "NitroFx");
+        ctx.RainFx = Ui.Kid(go, "RainFx");
         if (block != null)
         {
             Set(ctx, "_block", new TextAsset(block));
@@ -135,7 +92,7 @@ public class RunJobsTests
         Loose(nodes[1], prices, "coins jems video", LooseItemType.ContinueCoins, LooseItemType.ContinueJems, LooseItemType.ContinueAd);
         end.Nodes = Array.ConvertAll(nodes, n => n.gameObject);
         game.Nodes = new[] { start.gameObject, Ui.Add<BuyEquipNode>(game, "buy").gameObject, end.gameObject,
-            pause.gameObject, taskPause.gameObject, Kid(game.gameObject, "gui") };
+            pause.gameObject, taskPause.gameObject, Ui.Kid(game.gameObject, "gui") };
         foreach (var n in new List<GameObject>(end.Nodes) { start.gameObject, end.gameObject, pause.gameObject }) n.SetActive(false);
         Ui.Add<EndWinWnd>(ctx, "end_win", ("txt_best_val", T), ("txt_scores_val", T), ("txt_reward_val", T),
             ("btn_adv", B), ("btn_next", B), ("btn_restart", B), ("txt_achiv_val", T), ("icon_achiv", I), ("txt_ribbon", T),
@@ -195,7 +152,7 @@ public class RunJobsTests
         GameData.ArcadeMission = null;
         GameData.UserArcadeTask = null;
         DataLoader.SwitchToSurvive();
-        Placeholders();
+        Ui.RunnerPrefabs();
         Debug.Errors.Clear();
         try
         {
@@ -234,11 +191,11 @@ public class RunJobsTests
             MenuContext.ReturnScreen = "";
             var go = new GameObject("MenuContext");
             go.SetActive(false);
-            Kid(go, "Music", typeof(AudioSource));
-            Kid(go, "Main Camera", typeof(Camera));
+            Ui.Kid(go, "Music", typeof(AudioSource));
+            Ui.Kid(go, "Main Camera", typeof(Camera));
             var menu = go.AddComponent<MenuContext>();
             var map = Ui.Add<MapWnd>(menu, "map", ("map0", typeof(MapPicContainer)), ("btn_play0", B));
-            map.Nodes = new[] { Kid(go, "node_near"), Kid(go, "node_middle"), Kid(go, "node_far") };
+            map.Nodes = new[] { Ui.Kid(go, "node_near"), Ui.Kid(go, "node_middle"), Ui.Kid(go, "node_far") };
             var levels = Ui.Add<LevelsWnd>(menu, "checkpoints");
             var item = Ui.Add<LevelItem>(levels, "item", ("btn_play", B), ("btn_achiv", B), ("star0", I), ("star1", I), ("star2", I));
             Ui.Add<Image>(item, "lock", ("txt_number", T));
@@ -318,7 +275,7 @@ public class RunJobsTests
             var ctx = go.AddComponent<ScreenManager>();
             Ui.Add<GuiScreen>(ctx, "game");
             var wnd = Ui.Add<ALevelRewardWnd>(ctx, "mission_reward", ("txt_reward_coin", T), ("txt_reward_jem", T));
-            wnd.Nodes = new[] { Kid(wnd.gameObject, "coin"), Kid(wnd.gameObject, "jem") };
+            wnd.Nodes = new[] { Ui.Kid(wnd.gameObject, "coin"), Ui.Kid(wnd.gameObject, "jem") };
             go.SetActive(true);
             EngineHost.Frame();
             try

@@ -62,7 +62,7 @@ public class SurvivalTests
     /// </summary>
     static RunnerController StartSurvival()
     {
-        Place();
+        Ui.RunnerPrefabs();
         DataLoader.SwitchToSurvive();
         GameData.ArcadeTask = null;
         GameData.ArcadeMission = null;
@@ -117,52 +117,5 @@ public class SurvivalTests
         EngineHost.RegisterScene("runner", () => { });
         SceneManager.LoadScene("runner");
         EngineHost.Frame();
-    }
-
-    static bool _placed;
-
-    /// <summary>
-    /// Blank placeholders where the run loads its prefabs, kept like shipped assets.
-    /// </summary>
-    static void Place()
-    {
-        if (_placed)
-        {
-            return;
-        }
-        _placed = true;
-        foreach (var b in new[] { "e1", "e2", "n1", "n2", "h1" })
-        {
-            Placeholder<BlockView>("blocks/" + b);
-        }
-        Placeholder<RoadChunk>("enveronment/siding/forest").Nodes = new GameObject[0];
-        Placeholder<PlayerFxes>("player_fx");
-        Placeholder<PlayerSounds>("player_sounds");
-        var bee = new GameObject("bee");
-        bee.AddComponent<Animation>();
-        bee.transform.SetParent(Placeholder<BeeView>("flyers/" + DataStorage.Bugs[DataStorage.Flyers[DataStorage.Player.Flyer]].prefab).transform);
-    }
-
-    /// <summary>
-    /// An inactive object carrying T whose empty serialized object fields each get a child of
-    /// their type.
-    /// </summary>
-    static T Placeholder<T>(string path) where T : Component
-    {
-        var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-        go.SetActive(false);
-        Object.DontDestroyOnLoad(go);
-        Resources.Assets[path] = go;
-        var c = go.AddComponent<T>();
-        foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) == null && (f.FieldType == typeof(GameObject) || f.FieldType.IsSubclassOf(typeof(Component))))
-            {
-                var kid = new GameObject(f.Name);
-                kid.transform.SetParent(go.transform);
-                f.SetValue(c, f.FieldType == typeof(GameObject) ? kid : kid.AddComponent(f.FieldType));
-            }
-        }
-        return c;
     }
 }
