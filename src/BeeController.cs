@@ -69,6 +69,11 @@ internal class BeeController
 		if (!_rain && GameContext.Instance.RainFx.activeSelf)
 		{
 			_rain = true;
+			// An equipped umbrella opens as rain starts and is spent.
+			if (GameData.Use(Equip.Umbrella))
+			{
+				_view.UmbrellaVis = true;
+			}
 		}
 
 		if (_rain && !GameContext.Instance.RainFx.activeSelf)
@@ -244,9 +249,10 @@ internal class BeeController
 
 	public void OnFinishBonus(BonusType bonus)
 	{
+		// An equipped helmet stays on when a picked-up one runs out.
 		if (bonus == BonusType.Helmet)
 		{
-			_view.SetHelmetVisible(false);
+			_view.SetHelmetVisible(GameData.Equiped(Equip.Helmet));
 		}
 
 		if (bonus == BonusType.Umbrella)

@@ -97,7 +97,7 @@ class BeeView: ExtMonoBeh
         var v = _self.localPosition;
         v.x = 0;
         _self.localPosition = v;
-        Helmet.SetActive(false);
+        Helmet.SetActive(GameData.Equiped(Equip.Helmet));
         if (_shadow != null)
         {
             _shadow.gameObject.SetActive(true);
@@ -272,11 +272,13 @@ class BeeView: ExtMonoBeh
                         {
                             GameContext.Controller.Achiev.UseHelmet(GetCar(col).CarType);
                         }
-                        GameContext.Controller.Bonuses.RemoveBonus(BonusType.Helmet);
-                        if (GameData.Equiped(Equip.Helmet))
+                        // A picked-up helmet takes the hit first; without one, an equipped helmet is spent.
+                        if (!GameContext.Controller.Bonuses.IsActive(BonusType.Helmet))
                         {
-                            SetHelmetVisible(true);
+                            GameData.Use(Equip.Helmet);
                         }
+                        GameContext.Controller.Bonuses.RemoveBonus(BonusType.Helmet);
+                        SetHelmetVisible(GameData.Equiped(Equip.Helmet));
                         _whop.enabled = true;
                         TimersManager.Add(
                             new TweenSequence()

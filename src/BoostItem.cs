@@ -70,21 +70,14 @@ class BoostItem : ExtMonoBeh
                 break;
             }
 
-        // Despite its name, index holds the first price entry for this type; anything not Helmet
-        // or Umbrella is priced as a suit.
-        var index = 0;
-        if (_type == Equip.Helmet)
+        // With no free slot a buy charges nothing.
+        if (fine < 0)
         {
-            index = DataStorage.Params.HelmetPrice[0];
+            return;
         }
-        else if (_type == Equip.Umbrella)
-        {
-            index = DataStorage.Params.UmbrellaPrice[0];
-        }
-        else
-        {
-            index = DataStorage.Params.SuitPrice[0];
-        }
+
+        // Despite its name, index holds the price.
+        var index = Price;
         // Short on coins, the missing amount is passed in the screen name string.
         if (DataStorage.Player.Coins < index)
         {
@@ -93,9 +86,25 @@ class BoostItem : ExtMonoBeh
         }
 
         DataStorage.Player.Pay(ResType.Coin, index, ResPlace.Equip, _type.ToString());
-        if (fine >= 0)
+        GameData.Equips[fine] = _type;
+    }
+
+    /// <summary>
+    /// The first price entry for this type; anything not Helmet or Umbrella is priced as a suit.
+    /// </summary>
+    private int Price
+    {
+        get
         {
-            GameData.Equips[fine] = _type;
+            if (_type == Equip.Helmet)
+            {
+                return DataStorage.Params.HelmetPrice[0];
+            }
+            if (_type == Equip.Umbrella)
+            {
+                return DataStorage.Params.UmbrellaPrice[0];
+            }
+            return DataStorage.Params.SuitPrice[0];
         }
     }
 
@@ -123,7 +132,7 @@ class BoostItem : ExtMonoBeh
         var freeSlots = GameData.Equips.Length - helmets - umb - ove;
 
         var count = 0;
-        var sum = 0;
+        var sum = Price;
 
         if (_count != null)
         {

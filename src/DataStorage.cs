@@ -54,6 +54,8 @@ internal static class DataStorage
 		yield return new WaitForSeconds(0.1f);
 
 		ALevelStorage.Load();
+		// Mission stars are computed once the mission scores and the missions are loaded.
+		Player.UpdateALevelStarsVal();
 
 		yield return new WaitForSeconds(0.1f);
 

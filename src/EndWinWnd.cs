@@ -126,7 +126,7 @@ class EndWinWnd : GuiScreen
             _achievIcon.material = isComplete ? null : _grayscale;
 
             _score.text = GameData.Scores.ToString();
-            _topScore.text = DataStorage.Player.GetScores(level.Name).ToString();
+            _topScore.text = DataStorage.Player.GetScores(level.Name).Scores.ToString();
 
             if (_advCoins != null)
             {

@@ -38,21 +38,18 @@ class NodeEndResult : GuiScreen
         _taked = GameData.TakedCoins;
         // The reward button is re-enabled on each show; it hides itself after one claim.
         _btnReward.gameObject.SetActive(true);
-        if (GameContext.Controller is ArcadeController)
+        // Coins equal to blocks, capped at 1000 and raised to at least 30, as the video bonus
+        // pays; a run that is not an arcade run has no blocks and shows the minimum. For
+        // example, 1500 blocks give 1000 and 20 blocks give 30.
+        int gold = Mathf.Min((GameContext.Controller as ArcadeController)?.Blocks ?? 0, 1000);
+        gold = gold > _MixGold ? gold : _MixGold;
+        _reward.text = Helper.Signed(gold);
+        // Subscribers are shown a 4x multiplier, which matches the gold * 4 in the reward
+        // handler.
+        if (PlayerPrefs.GetInt("TaldaTo_Subscribe", 0) == 1)
         {
-            // Coins equal to blocks, capped at 1000 and raised to at least 30. For example, 1500
-            // blocks give 1000 and 20 blocks give 30.
-            int gold = Mathf.Min((GameContext.Controller as ArcadeController).Blocks, 1000);
-            gold = gold > _MixGold ? gold : _MixGold;
-            _reward.text = Helper.Signed(gold);
-            // Subscribers are shown a 4x multiplier, which matches the gold * 4 in the reward
-            // handler.
-            if (PlayerPrefs.GetInt("TaldaTo_Subscribe", 0) == 1)
-            {
-                _reward.text = Helper.Signed(gold) + " x 4";
-            }
+            _reward.text = Helper.Signed(gold) + " x 4";
         }
-        else _reward.text = "0";
 
         // Run coins are credited as soon as the results appear, and TakedCoins is cleared so the
         // menu button in NodeEnd cannot credit them again.

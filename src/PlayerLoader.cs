@@ -12,6 +12,15 @@ class PlayerLoader : MonoBehaviour
     /// </summary>
     public BeeView View { get; private set; }
 
+    /// <summary>
+    /// The road's bounds, scene data handed to each loaded view: left and right edge, lowest and
+    /// highest height.
+    /// </summary>
+    [SerializeField]
+    private Vector2 _roadHorLimit;
+    [SerializeField]
+    private Vector2 _roadVertLimit;
+
     private string _flyer;
 
     void Awake()
@@ -36,5 +45,9 @@ class PlayerLoader : MonoBehaviour
         }
         var prefab = ResStorage.GetPrefab("flyers/" + DataStorage.Bugs[flyerId].prefab);
         View = prefab != null ? Helper.Clone<BeeView>(prefab, transform) : null;
+        if (View != null)
+        {
+            View.SetRoadLimit(_roadHorLimit, _roadVertLimit);
+        }
     }
 }

@@ -17,17 +17,22 @@ public sealed class GameFixture : IDisposable
     public readonly Stubs.GameServer Server;
 
     /// <summary>
-    /// What the new player had right after loading, before any test changed it.
+    /// What the player had right after loading a save that holds only mission scores, before any
+    /// test changed it.
     /// </summary>
     public readonly string[] NewFlyers;
     public readonly int NewTasks;
     public readonly int NewArcadeTasks;
+
+    public readonly int LoadedMissionStars;
 
     public GameFixture()
     {
         var dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PREFS_FILE", Path.Combine(dir, "prefs.json"));
         PlayerPrefs.Reload();
+        // Missions "1" and "2" scored 15 and 5.
+        PlayerPrefs.SetString("save", "{\"player\":{\"ver\":3,\"ascores\":[{\"name\":\"1\",\"scores\":15},{\"name\":\"2\",\"scores\":5}]}}");
         Server = Stubs.GameServer.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
         bool menu = false;
@@ -42,6 +47,7 @@ public sealed class GameFixture : IDisposable
         NewFlyers = DataStorage.Player.Bugs.Select(b => b.Id).ToArray();
         NewTasks = DataStorage.Player.Tasks.Count(t => t.Type != TaskType.None);
         NewArcadeTasks = DataStorage.Player.ArcadeTasks.Count(t => t.Task.Type != ArcadeTaskType.None);
+        LoadedMissionStars = DataStorage.Player.ALevelStars;
     }
 
     public void Dispose()
@@ -112,13 +118,13 @@ public static class Ui
     }
 
     /// <summary>
-    /// Blank placeholders where a run loads its prefabs: the current flyer, its effects and
-    /// sounds, the forest siding and the road blocks.
+    /// Blank placeholders where a run loads its prefabs: the current flyer with its hit box, its
+    /// effects and sounds, the forest siding and the road blocks.
     /// </summary>
     public static void RunnerPrefabs()
     {
         var flyer = DataStorage.Bugs[DataStorage.Flyers[DataStorage.Player.Flyer]].prefab;
-        Prefab("flyers/" + flyer, typeof(BeeView), ("bee", typeof(Animation)));
+        Prefab("flyers/" + flyer, typeof(BeeView), ("bee", typeof(Animation)), ("dead_box", typeof(BeeCollider)));
         Prefab("player_fx", typeof(PlayerFxes));
         Prefab("player_sounds", typeof(PlayerSounds));
         Prefab("enveronment/siding/forest", typeof(RoadChunk));
@@ -143,7 +149,11 @@ public static class Ui
         UnityEngine.Object.DontDestroyOnLoad(go);
         foreach (var k in kids)
         {
-            Kid(go, k.name, k.type);
+            var kid = Kid(go, k.name, k.type);
+            if (k.type == typeof(BeeCollider))
+            {
+                kid.AddComponent<Collider>();
+            }
         }
         var c = go.AddComponent(type);
         foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))

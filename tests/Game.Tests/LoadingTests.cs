@@ -11,12 +11,14 @@ public class LoadingTests
     }
 
     [Fact]
-    public void LoadingSceneLoadsDataAndGivesTheNewPlayerTheFreeFlyerAndTasks()
+    public void LoadingSceneLoadsDataGivesThePlayerTheFreeFlyerAndTasksAndCountsTheSavedMissionStars()
     {
         Assert.True(DataStorage.IsLoaded);
         Assert.True(DataLoader.Instance.IsLoaded);
         Assert.Equal(new[] { "bee0" }, _fixture.NewFlyers);
         Assert.Equal(3, _fixture.NewTasks);
         Assert.Equal(3, _fixture.NewArcadeTasks);
+        // Mission "1" reached all three of its stars (5, 10, 15), mission "2" the first.
+        Assert.Equal(4, _fixture.LoadedMissionStars);
     }
 }

@@ -40,7 +40,8 @@ public class RunJobsTests
     }
 
     /// <summary>
-    /// The runner or arcade scene: the context with its camera, flyer loader and music, the game
+    /// The runner or arcade scene: the context with its camera, flyer loader (road from x -2 to 2,
+    /// height 0 to 1) and music, the hit flash, the game
     /// screen with its panels and nodes (the end popup's nodes start hidden), end_win, and the two
     /// screens the end nodes switch to. A block text makes it the arcade scene with two block sets.
     /// </summary>
@@ -49,7 +50,10 @@ public class RunJobsTests
         var go = new GameObject("GameContext");
         go.SetActive(false);
         Ui.Kid(go, "Main Camera", typeof(Camera));
-        Ui.Kid(go, "PlayerLoader", typeof(PlayerLoader));
+        var loader = Ui.Kid(go, "PlayerLoader", typeof(PlayerLoader)).GetComponent<PlayerLoader>();
+        Set(loader, "_roadHorLimit", new Vector2(-2f, 2f));
+        Set(loader, "_roadVertLimit", new Vector2(0f, 1f));
+        Ui.Kid(new GameObject("Over"), "whop", I);
         Ui.Kid(go, "GameMusic", typeof(AudioSource));
         var ctx = go.AddComponent<GameContext>();
         ctx.NitroFx = Ui.Kid(go, "NitroFx");
@@ -173,6 +177,8 @@ public class RunJobsTests
             (o.MusicOn, o.SoundsOn, GameData.Set, GameData.Level) = (keep.MusicOn, keep.SoundsOn, keep.Set, keep.Level);
             if (keep.IsArcade) DataLoader.SwitchToArcade();
             GameData.Reset();
+            GameData.IsSurvive = false;
+            Array.Clear(GameData.Equips);
         }
     }
 
@@ -242,6 +248,7 @@ public class RunJobsTests
             var win = Assert.IsType<EndWinWnd>(ctx.CurScreen);
             Assert.Equal(coins + 5 + 10 + 20, p.Coins);
             Assert.Equal("35", win.GetChild<Text>("txt_reward_val").text);
+            Assert.Equal("1000", win.GetChild<Text>("txt_best_val").text);
             Assert.Equal(new[] { true, true, false }, p.GetScores("s0_3").Rewarded);
             Assert.False(win.GetChild<Button>("btn_next").gameObject.activeSelf);
 
@@ -506,5 +513,129 @@ public class RunJobsTests
         });
         PlayerPrefs.SetInt("TaldaTo_First_Day", keep.Item1);
         PlayerPrefs.SetInt("TaldaTo_End_Count", keep.Item2);
+    }
+
+    /// <summary>
+    /// A car reaching the flyer's hit box, as the engine's physics reports it.
+    /// </summary>
+    static void HitByCar()
+    {
+        var box = PlayerLoader.Loader.View.GetChild<BeeCollider>("dead_box");
+        typeof(BeeCollider).GetMethod("OnTriggerEnter", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(box, new object[] { new GameObject("car").AddComponent<Collider>() });
+    }
+
+    [Fact]
+    public void HoldingTheJoystickSteersTheFlyerToTheRoadsEdgeAndNoFurther()
+    {
+        Play(() =>
+        {
+            GameData.Set = 0;
+            GameData.Level = 0;
+            var ctx = Start();
+            EngineHost.Frames(40, 0.1f);
+            var joy = ctx.CurScreen.GetChild<Joystick>("btn");
+            var flyer = PlayerLoader.Loader.View.transform;
+
+            joy.OnPointerDown(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(-100, 0) });
+            EngineHost.Frames(5, 0.1f);
+            Assert.InRange(flyer.localPosition.x, -2f, -0.1f);
+            EngineHost.Frames(50, 0.1f);
+            Assert.InRange(flyer.localPosition.x, -2f, -1.9f);
+
+            joy.OnDrag(new UnityEngine.EventSystems.PointerEventData { position = new Vector2(100, 0) });
+            EngineHost.Frames(50, 0.1f);
+            Assert.InRange(flyer.localPosition.x, 1.9f, 2f);
+            joy.OnPointerUp(null);
+            Assert.Equal(0f, Joystick.AxeX);
+            Assert.Empty(Debug.Errors);
+        });
+    }
+
+    [Fact]
+    public void AHelmetBoughtBeforeTheRunTakesOneCarHitAndIsSpent()
+    {
+        Play(() =>
+        {
+            var p = DataStorage.Player;
+            GameData.Set = 0;
+            GameData.Level = 0;
+            var ctx = Start();
+            var game = (GameWnd)ctx.CurScreen;
+            var buy = game.GetNode<BuyEquipNode>();
+            var item = Ui.Add<BoostItem>(buy, "helmet", ("txt_support_coin", T), ("btn_buy", B), ("btn_use", B));
+            Set(item, "_type", Equip.Helmet);
+            Ui.Kid(buy.gameObject, "btn_close", B).AddComponent<ClickAction>().Action = "_back_";
+            int coins = p.Coins;
+
+            Ui.Click(game.GetNode<StartNode>(), "btn_equip");
+            EngineHost.Frame();
+            Assert.Equal(DataStorage.Params.HelmetPrice[0].ToString(), item.GetChild<Text>("txt_support_coin").text);
+            Ui.Click(item, "btn_buy");
+            Assert.Equal(coins - DataStorage.Params.HelmetPrice[0], p.Coins);
+            Assert.Equal(Equip.Helmet, GameData.Equips[0]);
+            Ui.Click(buy, "btn_close");
+            EngineHost.Frames(40, 0.1f);
+            var helmet = PlayerLoader.Loader.View.transform.Find("Helmet").gameObject;
+            Assert.True(helmet.activeSelf);
+
+            HitByCar();
+            EngineHost.Frames(10, 0.1f);
+            Assert.False(game.IsPause);
+            Assert.True(GameContext.Controller.Bee.Visible);
+            Assert.DoesNotContain(Equip.Helmet, GameData.Equips);
+            Assert.False(helmet.activeSelf);
+
+            HitByCar();
+            Assert.True(game.GetNode<EndPopup>().Visible);
+            Assert.False(GameContext.Controller.Bee.Visible);
+            Assert.Empty(Debug.Errors);
+        });
+    }
+
+    [Fact]
+    public void AnEquippedUmbrellaOpensWhenRainStartsAndIsSpent()
+    {
+        Play(() =>
+        {
+            GameData.Set = 0;
+            GameData.Level = 0;
+            GameData.Equips[0] = Equip.Umbrella;
+            var ctx = Start();
+            EngineHost.Frames(40, 0.1f);
+            var view = PlayerLoader.Loader.View;
+            Assert.False(view.UmbrellaVis);
+
+            ctx.RainFx.SetActive(true);
+            EngineHost.Frame();
+            Assert.True(view.UmbrellaVis);
+            Assert.Equal(Equip.None, GameData.Equips[0]);
+            ctx.RainFx.SetActive(false);
+            EngineHost.Frame();
+            Assert.False(view.UmbrellaVis);
+        });
+    }
+
+    [Fact]
+    public void ASurvivalRunsResultsShowTheVideoBonusTheButtonPays()
+    {
+        Play(() =>
+        {
+            var p = DataStorage.Player;
+            GameData.Set = GameData.Level = -1;
+            GameData.IsSurvive = true;
+            var ctx = Start();
+            EngineHost.Frames(40, 0.1f);
+            ctx.LoseGame();
+            var end = ((GameWnd)ctx.CurScreen).GetNode<EndPopup>();
+            Ui.Click(end.GetNode<NodeEnd>(), "restart");
+            var result = end.GetChild<NodeEndResult>("node_result");
+            int coins = p.Coins;
+
+            Assert.Equal("+30", result.GetChild<Text>("txt_reward").text);
+            Ui.Click(result, "btn_reward");
+            Assert.Equal(coins + 30, p.Coins);
+            Assert.Empty(Debug.Errors);
+        });
     }
 }

@@ -128,7 +128,7 @@ public class ShopJobsTests : IDisposable
     }
 
     [Fact]
-    public void BuyingAHelmetPaysOnceAndPutsItInTheFirstFreeSlotAndUseFillsTheNext()
+    public void UsingAHelmetFillsTheFirstFreeSlotAndWithNoneFreeABuyChargesNothing()
     {
         Array.Clear(GameData.Equips);
         GameData.Equips[0] = Equip.Umbrella;
@@ -137,13 +137,15 @@ public class ShopJobsTests : IDisposable
         _roots.Add(item.gameObject);
         typeof(BoostItem).GetField("_type", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(item, Equip.Helmet);
 
-        Ui.Click(item, "btn_buy");
-        Assert.Equal(10, Player.Coins);
-        Assert.Equal(new[] { Equip.Umbrella, Equip.Helmet, Equip.None, Equip.None, Equip.None }, GameData.Equips);
-
         Ui.Click(item, "btn_use");
-        Assert.Equal(10, Player.Coins);
-        Assert.Equal(new[] { Equip.Umbrella, Equip.Helmet, Equip.Helmet, Equip.None, Equip.None }, GameData.Equips);
+        Assert.Equal(new[] { Equip.Umbrella, Equip.Helmet, Equip.None, Equip.None, Equip.None }, GameData.Equips);
+        Ui.Click(item, "btn_use");
+        Ui.Click(item, "btn_use");
+        Ui.Click(item, "btn_use");
+
+        Ui.Click(item, "btn_buy");
+        Assert.Equal(60, Player.Coins);
+        Assert.Equal(new[] { Equip.Umbrella, Equip.Helmet, Equip.Helmet, Equip.Helmet, Equip.Helmet }, GameData.Equips);
         Array.Clear(GameData.Equips);
     }
 
