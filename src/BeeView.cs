@@ -272,7 +272,8 @@ class BeeView: ExtMonoBeh
                         {
                             GameContext.Controller.Achiev.UseHelmet(GetCar(col).CarType);
                         }
-                        // A picked-up helmet takes the hit first; without one, an equipped helmet is spent.
+                        // A picked-up helmet takes the hit first; without one, an equipped helmet
+                        // is spent.
                         if (!GameContext.Controller.Bonuses.IsActive(BonusType.Helmet))
                         {
                             GameData.Use(Equip.Helmet);
