@@ -30,6 +30,20 @@ class NodeEndResult : GuiScreen
         _progress = GetChild<Slider>("progressBack");
     }
 
+    /// <summary>
+    /// The video bonus, shown on the label and paid by the button: coins equal to blocks, capped
+    /// at 1000 and raised to at least 30. Only an ArcadeController run has blocks; other runs get
+    /// the minimum. For example, 1500 blocks give 1000 and 20 blocks give 30.
+    /// </summary>
+    private int Gold
+    {
+        get
+        {
+            int gold = Mathf.Min((GameContext.Controller as ArcadeController)?.Blocks ?? 0, 1000);
+            return gold > _MixGold ? gold : _MixGold;
+        }
+    }
+
     protected override void OnShow()
     {
         base.OnShow();
@@ -38,11 +52,7 @@ class NodeEndResult : GuiScreen
         _taked = GameData.TakedCoins;
         // The reward button is re-enabled on each show; it hides itself after one claim.
         _btnReward.gameObject.SetActive(true);
-        // Coins equal to blocks, capped at 1000 and raised to at least 30, as the video bonus
-        // pays; a run that is not an arcade run has no blocks and shows the minimum. For
-        // example, 1500 blocks give 1000 and 20 blocks give 30.
-        int gold = Mathf.Min((GameContext.Controller as ArcadeController)?.Blocks ?? 0, 1000);
-        gold = gold > _MixGold ? gold : _MixGold;
+        int gold = Gold;
         _reward.text = Helper.Signed(gold);
         // Subscribers are shown a 4x multiplier, which matches the gold * 4 in the reward
         // handler.
@@ -135,9 +145,7 @@ class NodeEndResult : GuiScreen
                     _progress.value = cur * 0.2f;
                 }
 
-                // Only an ArcadeController run has blocks; other runs get the minimum.
-                int gold = Mathf.Min((GameContext.Controller as ArcadeController)?.Blocks ?? 0, 1000);
-                gold = gold > _MixGold ? gold : _MixGold;
+                int gold = Gold;
                 if (PlayerPrefs.GetInt("TaldaTo_Subscribe", 0) == 1)
                 {
                     gold = gold * 4;
