@@ -32,9 +32,11 @@ class AchievController {
 	}
 
 	/// <summary>
-	/// _type keeps its previous value, and every method except DodgeCar still switches on it.
+	/// _type goes back to Dodge, which only DodgeCar reads and only without a task, so an earlier
+	/// achievement adds nothing to the task's _value.
 	/// </summary>
 	public void Setup(ArcadeTaskType type) {
+		_type = AchievType.Dodge;
 		_arcade = type;
 		_value = 0f;
 		_breakUsed = false;

@@ -50,8 +50,8 @@ class BankCoinsWnd : GuiScreen
         var product = DataStorage.Inapps.FirstOrDefault(x => x.Sku == "adv_coins");
         _adrewards.text = product != null ? "+" + product.Value : "+30";
         int nCurAdTimes = PlayerPrefs.GetInt("TaldaTo_Video_Coins_Today", 0);
-        // BuyValue of the adv_coins product holds the daily video limit.
-        int nMaxAdTimes = product.BuyValue;
+        // BuyValue of the adv_coins product holds the daily video limit; without it none is offered.
+        int nMaxAdTimes = product != null ? product.BuyValue : 0;
         _adcount.text = "( " + (nMaxAdTimes - nCurAdTimes) + " / " + nMaxAdTimes + " )";
 
         int nLastAdTimeStamp = PlayerPrefs.GetInt("TaldaTo_Video_Coins_Times", 0);

@@ -54,15 +54,15 @@ class BankJemWnd : GuiScreen
     {
 		bool hasBonusWait = false;
 
-        // A missing "adv_jems" product only changes the reward label; the daily cap two lines
-        // below still reads its BuyValue.
+        // Without an "adv_jems" product the label shows "+2" and the daily cap is 0, so no video is
+        // offered.
         InappProduct product = DataStorage.Inapps.FirstOrDefault(x => x.Sku == "adv_jems");
         _adrewards.text = product != null ? "+" + product.Value : "+2";
 
         // The daily count and last-watch time live in PlayerPrefs, so they persist across sessions
         // and are separate from the saved player data.
         int watchedVideos = PlayerPrefs.GetInt("TaldaTo_Video_Jems_Today", 0);
-        int maxVideos = product.BuyValue;
+        int maxVideos = product != null ? product.BuyValue : 0;
         // Shows remaining over maximum, e.g. 5 allowed with 2 watched gives "( 3 / 5 )".
         _adcount.text = "( " + (maxVideos - watchedVideos) + " / " + maxVideos + " )";
 

@@ -38,8 +38,11 @@ class BannersWnd : GuiScreen
 					_items.Add(item);
 				}
 
+				_items[i].Visible = true;
 				_items[i].Setup(array[i]);
 			}
+			// Entries left over from a longer reply are hidden.
+			Helper.ResizePool(_items, _sample, array.Count);
 
 			_sample.Visible = false;
 		}

@@ -85,7 +85,8 @@ class GameWnd : GuiScreen
         // The control layout is taken from the "left" or "right" mirror node by player setting;
         // without one, controls are looked up on this screen itself.
         var mirror = GetNode(DataStorage.Player.IsLeft ? "left" : "right");
-		var area = (mirror != null) ? mirror.AddComponent<ExtMonoBeh>() : this;
+		var area = (mirror != null) ? mirror.GetComponent<ExtMonoBeh>() : this;
+		if (area == null) area = mirror.AddComponent<ExtMonoBeh>();
 		area.Visible = true;
         _btnNitro = area.GetChild<TouchCatcher>("btn_nitro");
         _btnBreak = area.GetChild<TouchCatcher>("btn_break");

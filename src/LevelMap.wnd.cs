@@ -33,8 +33,7 @@ class LevelsWnd : GuiScreen
 		var set = LevelStorage.Sets[GameData.Set];
 		for (var i = 0; i < set.Levels.Count; i++) {
 			// Items are created only when the set has more levels than the pool, and handlers are
-			// attached once per item. Spare items from a larger set are neither hidden nor set up
-			// again.
+			// attached once per item. Spare items from a larger set are hidden below.
 			if (i >= _pool.Count) {
 				_pool.Add(_sample.Clone<LevelItem>());
 				_pool[i].OnPlay += OnLevelClick;
@@ -44,6 +43,7 @@ class LevelsWnd : GuiScreen
 			// Levels are numbered from 1 for display.
 			_pool[i].Setup(set.Levels[i], i + 1);
 		}
+		Helper.ResizePool(_pool, _sample, set.Levels.Count);
 		
 		_sample.Visible = false;
 	}

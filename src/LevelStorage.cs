@@ -54,9 +54,8 @@ class LevelModel
             block.prefab = ar[i].GetKey("prefab", "");
             Blocks.Add(block);
         }
-        // Leaves the blocks in ascending distance. The comparer never returns 0, so blocks at
-        // equal distance have no defined order.
-        Blocks.Sort((x,y) => {return x.dist<y.dist?-1:1;});
+        // Leaves the blocks in ascending distance.
+        Blocks.Sort((x,y) => {return x.dist.CompareTo(y.dist);});
     }
 }
 
@@ -132,11 +131,12 @@ static class LevelStorage
             // Name is the entry path, not a field of the level file. GetBlock matches on it.
             level.Name = ar[i].Value;
             set.Levels.Add(level);
+            _single.Levels.Add(level);
         }
     }
 
     /// <summary>
-    /// Linear search by Name; returns null when nothing matches.
+    /// Linear search by Name among the levels of every set; returns null when nothing matches.
     /// </summary>
     public static LevelModel GetBlock(string name)
     {

@@ -71,9 +71,9 @@ public class MJSDK : MonoBehaviour
 #else
             type = "a";
 #endif
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
             string api = "http://config.example/capi/config?gameid=" + buildSetting.m_GameId + "&type=" + type;
-            HttpResponseMessage response = await client.GetAsync(api);
+            using HttpResponseMessage response = await client.GetAsync(api);
             string downLoadStr = await response.Content.ReadAsStringAsync();
             mjJsonData = JsonMapper.ToObject(downLoadStr);
             if ((int)mjJsonData["errno"] == 100)

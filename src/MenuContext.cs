@@ -23,7 +23,11 @@ class MenuContext : ScreenManager
     protected override void OnStart ()
     {
         base.OnStart ();
-        SwitchMusic (true);
+        // Without loaded storage the loading scene is on its way and there is no music to play.
+        if (_gameMusic != null)
+        {
+            SwitchMusic (true);
+        }
     }
 
     void Update ()

@@ -23,15 +23,15 @@ class MissionLockView: ExtMonoBeh
 	}
 	
 	/// <summary>
-	/// Unlike the current view, the required marker shows when the player already has more stars
-	/// than needed; the lock is shown otherwise.
+	/// As in the current view, the required marker shows while the player has fewer stars than
+	/// needed; the lock is shown otherwise.
 	/// </summary>
 	public void Setup(ALevelModel level)
 	{
 		_rewardRibbon.gameObject.SetActive(!string.IsNullOrEmpty(level.Reward));
 		_numberRibbon.gameObject.SetActive(string.IsNullOrEmpty(level.Reward));
 		_number.text = level.Name;
-		_required.SetActive(level.ReqStars > 0 && level.ReqStars < DataStorage.Player.ALevelStars);
+		_required.SetActive(level.ReqStars > 0 && level.ReqStars > DataStorage.Player.ALevelStars);
 		_requireStars.text = level.ReqStars.ToString();
 		_lock.gameObject.SetActive(!_required.activeSelf);
 		_reward.Setup(level);

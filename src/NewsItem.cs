@@ -39,8 +39,8 @@ internal class NewsItem : ExtMonoBeh
 		this._icon.enabled = false;
 		base.StartCoroutine(this.LoadIcon("http://news-host.example/" + data.GetKey("icon", "")));
 		this._caption.text = data.GetKey("title", "");
-		// Afrikaans selects the "ru" description; every other language uses "en".
-		if (Lang.Instance.CurLang == SystemLanguage.Afrikaans)
+		// Russian selects the "ru" description; every other language uses "en".
+		if (Lang.Instance.CurLang == SystemLanguage.Russian)
 		{
 			this._desc.text = data["desc"].GetKey("ru", "");
 		}
@@ -53,7 +53,7 @@ internal class NewsItem : ExtMonoBeh
 
 	private IEnumerator LoadIcon(string url)
 	{
-		WWW www = new WWW(url);
+		using WWW www = new WWW(url);
 		yield return www;
 		Texture2D texture = www.texture;
 		// Pivot 0.5, 0.5 centers the sprite on the downloaded texture of any size.

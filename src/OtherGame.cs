@@ -16,7 +16,7 @@ internal class OtherGame
 
 		Helper.Log(url);
 
-		WWW www = new WWW(url);
+		using WWW www = new WWW(url);
 		yield return www;
 
 		if (string.IsNullOrEmpty(www.error))

@@ -49,11 +49,6 @@ class Pager:ExtMonoBeh
 
     public void Highlight(int idx)
     {
-        // A repeated index does nothing, so OnChangeCurrent fires only when the page changes.
-        if(_highlight == idx)
-        {
-            return;
-        }
         // Clamped to the range of existing dots.
         if(idx > _spots.Count - 1)
         {
@@ -62,6 +57,11 @@ class Pager:ExtMonoBeh
         if(idx < 0)
         {
             idx = 0;
+        }
+        // A repeated index does nothing, so OnChangeCurrent fires only when the page changes.
+        if(_highlight == idx)
+        {
+            return;
         }
 
         _highlight = idx;

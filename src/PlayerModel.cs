@@ -453,7 +453,7 @@ class PlayerModel : IWantSave
 				"&c=" + scorez.Coins +
 				"&b=" + scorez.Blocks +
 				"&skey=" + levelName +
-				"&n=" + Name
+				"&n=" + Uri.EscapeDataString(Name)
 			);
 		}
 	}

@@ -208,9 +208,15 @@ public class PrileTor : MonoBehaviour
         kAdDisplayEvent?.Invoke(zoneName);
     }
 
+    /// <summary>
+    /// A video that fails to show ends as a skip: the skipped callback runs and restores the audio.
+    /// </summary>
     private void onAdDisplayError(string zoneName)
     {
         kAdDisplayErrorEvent?.Invoke(zoneName);
+        adSkippedCallback?.Invoke();
+        adCompleteCallback = null;
+        adSkippedCallback = null;
     }
 
     private void OnAdRequest(string zoneName)

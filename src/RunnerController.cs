@@ -122,7 +122,7 @@ internal class RunnerController
 		if (GameContext.Instance.Bend == BendDir.Random)
 		{
 			// Random mode alternates: Default goes to South, South goes to any other direction,
-			// and other directions go to Default or Top with even odds.
+			// Top goes to Default, and other directions go to Default or Top with even odds.
 			if (_curBendDir == BendDir.Default)
 			{
 				_toBendDir = BendDir.South;
@@ -141,7 +141,7 @@ internal class RunnerController
 				}
 				else
 				{
-					_toBendDir = (Random.Range(0, 100) < 50) ? BendDir.Default : BendDir.Top;
+					_toBendDir = (Random.Range(0, 100) < 50 || _curBendDir == BendDir.Top) ? BendDir.Default : BendDir.Top;
 				}
 			}
 		}

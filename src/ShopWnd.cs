@@ -235,6 +235,8 @@ class ShopWnd : GuiScreen
                 GetItem(idx++).Setup("param_" + fuel, Mathf.RoundToInt(param.GetParamVal(fuel)), false);
             }
         }
+        // Rows left over from a flyer with more stats are hidden.
+        Helper.ResizePool(_pool, _sample, idx);
         _sample.Visible = false;
 
 

@@ -32,6 +32,7 @@ class SkyView : ExtMonoBeh
             for (int i = 0; i < _sky.Length; i++)
             {
                 _sky[i].enabled = int_tm == i * 6;
+                _sky[i].color = _full;
             }
             return;
         }

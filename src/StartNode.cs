@@ -45,6 +45,7 @@ class StartNode : GuiScreen
             bool isComplete = DataStorage.Player.GetScores(lvl.Name).IsComplete;
             // A null material shows the default UI look for a completed achievement.
             _achievIcon.material = isComplete ? null : _grayscale;
+            _achievDesc.gameObject.SetActive(true);
         }
         else _achievDesc.gameObject.SetActive(false);
     }
@@ -57,6 +58,9 @@ class StartNode : GuiScreen
         GameContext.Controller.Bee.Visible = false;
         float wait0 = 0.4F;
         float wait1 = 0.3F;
+
+        // An earlier countdown faded every image out, so each is shown at full alpha again.
+        foreach (var img in _starts) img.CrossFadeAlpha(1f, 0f, true);
 
         // hide all
         _starts[0].enabled = true;

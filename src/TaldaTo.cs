@@ -38,10 +38,9 @@ public class TaldaTo : MonoBehaviour
     //初始化
     void initData()
     {
-        // Day number counted from 2020-01-01, rounded to the nearest whole day, so a launch in the
-        // evening can count as the next day.
+        // Day number counted from 2020-01-01 in whole days, so the day changes at midnight.
         DateTime baseDateTime = Convert.ToDateTime("2020-01-01");
-        int nToday = Convert.ToInt32((DateTime.Now - baseDateTime).TotalDays);
+        int nToday = (int)(DateTime.Now - baseDateTime).TotalDays;
         Debug.Log("MJ_Unity nToday:" + nToday);
         // A stored value of zero means no first day has been saved yet, so the first launch day is
         // kept.
@@ -132,9 +131,8 @@ public class TaldaTo : MonoBehaviour
     public void interstitialShow()
     {
         DateTime baseDateTime = Convert.ToDateTime("2020-01-01");
-        // The plus one makes this tomorrow's number, so it matches the saved first day only when
-        // the rounding here differs from initData's.
-        int nToday = Convert.ToInt32((DateTime.Now - baseDateTime).TotalDays) + 1;
+        // Counted as in initData, so on the first launch day no interstitial shows.
+        int nToday = (int)(DateTime.Now - baseDateTime).TotalDays;
         if (PlayerPrefs.GetInt("TaldaTo_First_Day", 0) == nToday)
         {
             Debug.Log("MJ_Unity interstitialShow 1");

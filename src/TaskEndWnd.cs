@@ -51,8 +51,7 @@ class TaskEndWnd : GuiScreen
         _winDoubleButton.gameObject.SetActive(succ);
         _loseButton.gameObject.SetActive(!succ);
 
-        // The double flag is reset to 0 here. This matters because TaskRewardWnd treats a missing
-        // key as 1, which means doubled.
+        // The double flag is reset to 0 here; only the video below sets it to 1.
         PlayerPrefs.SetInt("TaldaTo_TaskDouble", 0);
         Saver.DoSave();
     }

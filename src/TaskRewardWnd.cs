@@ -41,12 +41,13 @@ class TaskRewardWnd : GuiScreen
             task.Type = TaskType.None;
         }
 
-        // Defaults to doubled when the key was never set. Callers that must not double set it to 0
-        // first.
-        if (PlayerPrefs.GetInt("TaldaTo_TaskDouble", 1) == 1)
+        // Doubled only when the task end screen's video set the flag; it is spent here, and a key
+        // never set means no double.
+        if (PlayerPrefs.GetInt("TaldaTo_TaskDouble", 0) == 1)
         {
             reward *= 2;
         }
+        PlayerPrefs.SetInt("TaldaTo_TaskDouble", 0);
 
         DataStorage.Player.GainReward(ResType.Jem, reward, ResPlace.Task);
         Saver.DoSave();

@@ -133,6 +133,18 @@ namespace UnityEngine
 
     public class Material : Object { }
 
+    /// <summary>The alpha its Graphic is drawn with (nothing is drawn here).</summary>
+    public sealed class CanvasRenderer
+    {
+        private readonly UI.Graphic _graphic;
+
+        internal CanvasRenderer(UI.Graphic graphic) => _graphic = graphic;
+
+        public float GetAlpha() => _graphic._alpha;
+
+        public void SetAlpha(float alpha) => _graphic._alpha = alpha;
+    }
+
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;

@@ -9,8 +9,12 @@ namespace UnityEngine.UI
         public Color color { get; set; } = Color.white;
         public Material material { get; set; }
 
-        /// <summary>Fades the rendered alpha, which is not drawn here; color keeps its value as in Unity.</summary>
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
+        internal float _alpha = 1f;
+
+        public CanvasRenderer canvasRenderer => new CanvasRenderer(this);
+
+        /// <summary>Sets the rendered alpha at once, as nothing is drawn here; color keeps its value as in Unity.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRenderer.SetAlpha(alpha);
     }
 
     public abstract class MaskableGraphic : Graphic { }

@@ -118,6 +118,26 @@ public class FrameworkTests : IDisposable
     }
 
     [Fact]
+    public void PageDotsFollowTheScrollerAndAPageAtTheFarEndIsReportedOnce()
+    {
+        var view = Ui.Kid(_root, "view", typeof(ScrollRect));
+        view.AddComponent<RectTransform>().sizeDelta = new Vector2(1000, 0);
+        var scroller = view.GetComponent<ScrollRect>();
+        scroller.content = Ui.Kid(view, "content").AddComponent<RectTransform>();
+        scroller.content.sizeDelta = new Vector2(3000, 0);
+        // Resting at the far end gives index 3, one past the last of three dots.
+        scroller.normalizedPosition = new Vector2(1, 0);
+        var pager = Ui.Add<Pager>(_root.transform, "pager", ("spot", typeof(Image)));
+        pager.Scroller = scroller;
+        int changes = 0;
+        pager.OnChangeCurrent = () => changes++;
+
+        EngineHost.Frames(3);
+
+        Assert.Equal((1, 2), (changes, pager.Current));
+    }
+
+    [Fact]
     public void RandomBendsLieBelowRandomAndTheCoinContinueIsOneValue()
     {
         // RunnerController draws (BendDir)Random.Range(0, 6).

@@ -20,5 +20,7 @@ public class LoadingTests
         Assert.Equal(3, _fixture.NewArcadeTasks);
         // Mission "1" reached all three of its stars (5, 10, 15), mission "2" the first.
         Assert.Equal(4, _fixture.LoadedMissionStars);
+        // Every set's level is found by its entry name.
+        Assert.Same(LevelStorage.Sets[0].Levels[1], LevelStorage.GetBlock("s0_2"));
     }
 }

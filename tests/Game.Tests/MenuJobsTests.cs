@@ -172,7 +172,7 @@ public class MenuJobsTests
             p.Scores = new List<LevelScores>();
             p.SaveScores("arcade", 777, 0, false, 2, 30, 5);
             p.Vid = "vid-top100";
-            p.Name = "Buzz";
+            p.Name = "Buzz & Co=1";
             p.SyncScores();
             JSONNode row = null;
             for (int i = 0; i < 50 && row == null; i++)
@@ -180,7 +180,7 @@ public class MenuJobsTests
                 row = RulesTests.Top100Row("vid-top100");
             }
             Assert.NotNull(row);
-            Assert.Equal(("777", "2", "30", "5", "Buzz"),
+            Assert.Equal(("777", "2", "30", "5", "Buzz & Co=1"),
                 (row.GetKey("s"), row.GetKey("l"), row.GetKey("c"), row.GetKey("b"), row.GetKey("n")));
 
             ctx = Ui.Add<ScreenManager>(null, "MenuContext");

@@ -208,12 +208,20 @@ public class RunJobsTests
             Ui.Add<Image>(item, "unlock", ("txt_number", T), ("icon", I), ("txt_achiv", T), ("txt_val_score", T));
             go.SetActive(true);
             EngineHost.Frame();
+            // A set of four levels shown first leaves one card more than set 0 needs.
+            LevelStorage.Sets[1] = new SetModel { Id = 1, Levels = new List<LevelModel>(LevelStorage.Sets[0].Levels) };
+            LevelStorage.Sets[1].Levels.Add(LevelStorage.Sets[0].Levels[0]);
+            GameData.Set = 1;
+            menu.SwitchScreen("checkpoints");
+            LevelStorage.Sets.Remove(1);
+            menu.MoveScreenBack();
 
             Ui.Click(map, "btn_play0");
             Assert.Equal(0, GameData.Set);
             Assert.Same(levels, menu.CurScreen);
             var cards = levels.GetComponentsInChildren<LevelItem>(true);
-            Assert.Equal(4, cards.Length);
+            Assert.Equal(5, cards.Length);
+            Assert.Equal(3, Array.FindAll(cards, c => c.gameObject.activeSelf).Length);
             Ui.Click(cards[1], "btn_play");
             for (int i = 0; i < 1000 && (GameContext.Instance == null || GameContext.Instance.CurScreen?.name != "end_win"); i++)
             {
@@ -322,6 +330,14 @@ public class RunJobsTests
             EngineHost.Frames(100, 0.1f);
             var road = Assert.IsType<ArcadeController>(GameContext.Controller);
             Assert.True(road.Blocks > 0);
+            // Having reached Top, the random bend always moves on to another direction.
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(RunnerController).GetField("_curBendDir", flags).SetValue(road, BendDir.Top);
+            for (int i = 0; i < 20; i++)
+            {
+                typeof(RunnerController).GetMethod("CalcNextBend", flags).Invoke(road, null);
+                Assert.NotEqual(BendDir.Top, typeof(RunnerController).GetField("_toBendDir", flags).GetValue(road));
+            }
             Assert.True(ctx.CurScores >= 50 * road.Blocks);
             int scores = GameData.Scores;
             Assert.Equal(ctx.CurScores, scores);
@@ -510,6 +526,12 @@ public class RunJobsTests
             Assert.Equal("message_reward", ctx.CurScreen.name);
             Assert.Equal(gold + ",5", ctx.CurScreen.ShowTag);
             Assert.Empty(Debug.Errors);
+
+            // On the first launch day no interstitial is counted.
+            PlayerPrefs.SetInt("TaldaTo_First_Day", PlayerPrefs.GetInt("TaldaTo_Day"));
+            shows = PlayerPrefs.GetInt("TaldaTo_Interstitial_EndCount");
+            TaldaTo.instance.interstitialShow();
+            Assert.Equal(shows, PlayerPrefs.GetInt("TaldaTo_Interstitial_EndCount"));
         });
         PlayerPrefs.SetInt("TaldaTo_First_Day", keep.Item1);
         PlayerPrefs.SetInt("TaldaTo_End_Count", keep.Item2);
@@ -568,6 +590,8 @@ public class RunJobsTests
             Ui.Kid(buy.gameObject, "btn_close", B).AddComponent<ClickAction>().Action = "_back_";
             int coins = p.Coins;
 
+            // The shop is opened once "3" has faded out.
+            EngineHost.Frames(8, 0.1f);
             Ui.Click(game.GetNode<StartNode>(), "btn_equip");
             EngineHost.Frame();
             Assert.Equal(DataStorage.Params.HelmetPrice[0].ToString(), item.GetChild<Text>("txt_support_coin").text);
@@ -575,6 +599,8 @@ public class RunJobsTests
             Assert.Equal(coins - DataStorage.Params.HelmetPrice[0], p.Coins);
             Assert.Equal(Equip.Helmet, GameData.Equips[0]);
             Ui.Click(buy, "btn_close");
+            // The countdown starts over with "3" at full alpha.
+            Assert.Equal(1f, game.GetNode<StartNode>().GetChild<Image>("3").canvasRenderer.GetAlpha());
             EngineHost.Frames(40, 0.1f);
             var helmet = PlayerLoader.Loader.View.transform.Find("Helmet").gameObject;
             Assert.True(helmet.activeSelf);

@@ -78,7 +78,20 @@ public class ShopJobsTests : IDisposable
         Ui.Click(shop, "btn_buy");
         Assert.Equal("not_enough", m.CurScreen.name);
         Assert.Equal("1", TextOf(m.CurScreen, "txt_val"));
-        m.MoveScreenBack();
+        // Shown again with three stats instead of five, the two spare rows are hidden.
+        var ups = DataStorage.Bugs["bug0"].ups;
+        var allUps = ups.ToList();
+        ups.RemoveRange(3, 2);
+        try
+        {
+            m.MoveScreenBack();
+        }
+        finally
+        {
+            ups.Clear();
+            ups.AddRange(allUps);
+        }
+        Assert.Equal(3, shop.GetComponentsInChildren<ParamItem>(true).Count(i => i.gameObject.activeSelf));
 
         Player.AddCoins(1);
         Ui.Click(shop, "btn_buy");
@@ -183,6 +196,24 @@ public class ShopJobsTests : IDisposable
         return wnd;
     }
 
+    /// <summary>
+    /// Runs show with the named product out of the in-app list, then puts it back.
+    /// </summary>
+    private static void WithoutProduct(string sku, Action show)
+    {
+        int at = DataStorage.Inapps.FindIndex(x => x.Sku == sku);
+        var product = DataStorage.Inapps[at];
+        DataStorage.Inapps.RemoveAt(at);
+        try
+        {
+            show();
+        }
+        finally
+        {
+            DataStorage.Inapps.Insert(at, product);
+        }
+    }
+
     [Fact]
     public void BuyingACoinPackPaysItsJemsAndShortJemsShowTheShortfall()
     {
@@ -217,6 +248,13 @@ public class ShopJobsTests : IDisposable
         Assert.False(Shown(bank, "btn_buy0"));
         Assert.True(Shown(bank, "btn_buy0_dis"));
         Assert.False(Shown(bank, "bonus0"));
+
+        // Without its video product the window still shows, with no video to offer.
+        PlayerPrefs.SetInt("TaldaTo_Video_Coins_Today", 0);
+        WithoutProduct("adv_coins", () => m.MoveScreenBack());
+        Assert.Same(bank, m.CurScreen);
+        Assert.Equal("( 0 / 0 )", TextOf(bank, "txt_bonus_count0"));
+        Assert.False(Shown(bank, "btn_buy0"));
     }
 
     [Fact]
@@ -278,6 +316,12 @@ public class ShopJobsTests : IDisposable
         Assert.Equal("txt_shop_buysuccess", m.CurScreen.ShowTag);
         Assert.Equal(30, Player.Jems);
         Assert.True(Player.OffAdv);
+
+        // Without its video product the window still shows, with no video to offer.
+        WithoutProduct("adv_jems", () => Ui.Click(m.CurScreen, "btn_yes"));
+        Assert.Same(bank, m.CurScreen);
+        Assert.Equal("( 0 / 0 )", TextOf(bank, "txt_bonus_count0"));
+        Assert.False(Shown(bank, "btn_buy0"));
     }
 
     [Fact]

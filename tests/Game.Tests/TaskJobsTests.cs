@@ -291,7 +291,7 @@ public class TaskJobsTests : IDisposable
     {
         DataLoader.SwitchToArcade();
         PlayerPrefs.SetInt("TaldaTo_TaskDouble", 1);
-        P.ArcadeTasks = new List<UserArcadeTask> { Arcade(ArcadeTaskType.DodgeCar), Arcade(ArcadeTaskType.TakeCoins, true), Arcade(ArcadeTaskType.UseNitro) };
+        P.ArcadeTasks = new List<UserArcadeTask> { Arcade(ArcadeTaskType.DodgeCar), Arcade(ArcadeTaskType.TakeCoins, true), Arcade(ArcadeTaskType.UseNitro, true) };
         var w = TaskList(out var m);
         Assert.True(Shown(Card(w, 1), "btn_get"));
         Assert.False(Shown(Card(w, 1), "btn_play"));
@@ -306,6 +306,11 @@ public class TaskJobsTests : IDisposable
         var slot = P.ArcadeTasks[1];
         Assert.Equal((ArcadeTaskType.None, false), (slot.Task.Type, slot.IsComplete));
         Assert.InRange(slot.Timer, Now + 14398, Now + 14400);
+
+        // The doubled claim spent the video's double: the next claim from the list is not doubled.
+        m.MoveScreenBack();
+        Ui.Click(Card(w, 2), "btn_get");
+        Assert.Equal(jems + 3, P.Jems);
     }
 
     static void MissionView(GameObject item, string name, Type type, params (string, Type)[] extra)
@@ -460,6 +465,8 @@ public class TaskJobsTests : IDisposable
     {
         P.Tasks = new List<UserTask> { Daily(TaskType.DodgeCar), Daily(TaskType.DodgeScores), Daily(TaskType.UseNitro) };
         var a = new AchievController();
+        // An earlier run's Nitro achievement adds nothing to the task.
+        a.Setup(AchievType.Nitro);
         a.Setup(ArcadeTaskType.DodgeCar);
 
         a.DodgeCar(CarType.Bus, 2.7f);
