@@ -18,7 +18,7 @@ class NodeEndResult : GuiScreen
     /// <summary>
     /// Floor for the ad coin reward. For example, 12 blocks still give 30 coins.
     /// </summary>
-    private const int _MixGold =30;
+    private const int MinGold =30;
 
     protected override void OnStart()
     {
@@ -40,7 +40,7 @@ class NodeEndResult : GuiScreen
         get
         {
             int gold = Mathf.Min((GameContext.Controller as ArcadeController)?.Blocks ?? 0, 1000);
-            return gold > _MixGold ? gold : _MixGold;
+            return gold > MinGold ? gold : MinGold;
         }
     }
 
