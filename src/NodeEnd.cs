@@ -90,9 +90,9 @@ class NodeEnd : GuiScreen
 
         if (type == LooseItemType.ContinueAd)
         {
-            // AA runs only when the rewarded video succeeds. BB does nothing, so a failed or
-            // skipped ad leaves the loss screen open.
-            Action AA = () =>
+            // onComplete runs only when the rewarded video succeeds. onSkipped does nothing, so a
+            // failed or skipped ad leaves the loss screen open.
+            Action onComplete = () =>
             {
                 DelayedHideNode();
 
@@ -100,12 +100,12 @@ class NodeEnd : GuiScreen
 
                 _game.OnLoose(type);
             };
-            Action BB = () =>
+            Action onSkipped = () =>
             {
 
             };
 
-            PrileTor.instance.ShowVideo(AA, BB, "视频");
+            PrileTor.instance.ShowVideo(onComplete, onSkipped, "视频");
 
         }
     }

@@ -118,7 +118,7 @@ class NodeEndResult : GuiScreen
         }
         else if (btn == "btn_reward")
         {
-            Action AA = () =>
+            Action onComplete = () =>
             {
                 int jem_count = 0;
                 // The watch counter wraps at 5: the fifth watch grants 5 gems and resets the
@@ -163,11 +163,11 @@ class NodeEndResult : GuiScreen
                 _btnReward.gameObject.SetActive(false);
                 
             };
-            Action BB = () =>
+            Action onSkipped = () =>
             {
             };
 
-            PrileTor.instance.ShowVideo(AA, BB, "视频");
+            PrileTor.instance.ShowVideo(onComplete, onSkipped, "视频");
         }
         else
         {

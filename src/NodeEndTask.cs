@@ -61,7 +61,7 @@ class NodeEndTask : GuiScreen
         // than fall through to the immediate resume below.
         if (type == LooseItemType.ContinueAd)
         {
-            Action AA = () =>
+            Action onComplete = () =>
             {
                 DelayedHideNode();
                 
@@ -69,12 +69,12 @@ class NodeEndTask : GuiScreen
 
                 _game.OnLoose(type);
             };
-            Action BB = () =>
+            Action onSkipped = () =>
             {
 
             };
 
-            PrileTor.instance.ShowVideo(AA, BB, "视频");
+            PrileTor.instance.ShowVideo(onComplete, onSkipped, "视频");
             return;
         }
         // Reached for paid continues that pass the balance check and for any other item type,
