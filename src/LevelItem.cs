@@ -71,11 +71,11 @@ internal class LevelItem : ExtMonoBeh
 			this._stars[0].enabled = (num2 > 0);
 			// Each star fills over its own band of the score: for Star1 100 and Star2 250, a score
 			// of 175 fills star two to (175-100)/150 = 0.5. A rewarded star always shows full.
-			this._stars[0].fillAmount = (scores.Rewarded[0] ? 1f : ((float)num2 / (float)level.Star1));
+			this._stars[0].fillAmount = (scores.Rewarded[0] ? 1f : ((float)num2 / level.Star1));
 			this._stars[1].enabled = (scores.Rewarded[1] || (num2 > 0 && num2 >= level.Star1));
-			this._stars[1].fillAmount = (scores.Rewarded[1] ? 1f : ((float)(num2 - level.Star1) / (float)(level.Star2 - level.Star1)));
+			this._stars[1].fillAmount = (scores.Rewarded[1] ? 1f : ((float)(num2 - level.Star1) / (level.Star2 - level.Star1)));
 			this._stars[2].enabled = (scores.Rewarded[2] || (num2 > 0 && num2 >= level.Star2));
-			this._stars[2].fillAmount = (scores.Rewarded[2] ? 1f : ((float)(num2 - level.Star2) / (float)(level.Star3 - level.Star2)));
+			this._stars[2].fillAmount = (scores.Rewarded[2] ? 1f : ((float)(num2 - level.Star2) / (level.Star3 - level.Star2)));
 		}
 		// The number text exists on both faces, so it is looked up under whichever face is active.
 		this._number = Helper.GetChild<Text>(flag ? this._lock.gameObject : this._unlock.gameObject, "txt_number");

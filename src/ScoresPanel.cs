@@ -22,7 +22,7 @@ internal class ScoresPanel : ExtMonoBeh
 		{
 			// Lerp with factor deltaTime moves a small share of the gap each frame; when rounding
 			// would stall at the same value, it steps by one so it always reaches the target.
-			float num = Mathf.Lerp((float)this._curScores, (float)GameContext.Instance.CurScores, 1f * Time.deltaTime);
+			float num = Mathf.Lerp(this._curScores, GameContext.Instance.CurScores, 1f * Time.deltaTime);
 			if (Mathf.RoundToInt(num) == this._curScores)
 			{
 				this._curScores++;

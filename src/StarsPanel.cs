@@ -39,7 +39,7 @@ internal class StarsPanel : ExtMonoBeh
 		{
 			this._curStars = GameData.TakedStars;
 			// For Star3 30 and 15 taken stars the bar is half full.
-			this._progress.fillAmount = (float)this._curStars / (float)GameData.ArcadeMission.Star3;
+			this._progress.fillAmount = (float)this._curStars / GameData.ArcadeMission.Star3;
 			this._stars[0].IsOn = (this._curStars >= GameData.ArcadeMission.Star1);
 			this._stars[1].IsOn = (this._curStars >= GameData.ArcadeMission.Star2);
 			this._stars[2].IsOn = (this._curStars >= GameData.ArcadeMission.Star3);
