@@ -58,43 +58,43 @@ internal class LevelItem : ExtMonoBeh
 	public void Setup(LevelModel level, int num)
 	{
 		this._num = num;
-		int num2 = 0;
+		int score = 0;
 		// Levels[num - 2] is the previous level, e.g. num 3 checks Levels[1].
-		LevelModel levelModel = (this._num > 1) ? LevelStorage.Sets[GameData.Set].Levels[this._num - 2] : null;
-		bool flag = levelModel != null && DataStorage.Player.GetScores(levelModel.Name).Scores == 0;
-		this._lock.gameObject.SetActive(flag);
-		this._unlock.gameObject.SetActive(!flag);
-		if (!flag)
+		LevelModel prevLevel = (this._num > 1) ? LevelStorage.Sets[GameData.Set].Levels[this._num - 2] : null;
+		bool isLocked = prevLevel != null && DataStorage.Player.GetScores(prevLevel.Name).Scores == 0;
+		this._lock.gameObject.SetActive(isLocked);
+		this._unlock.gameObject.SetActive(!isLocked);
+		if (!isLocked)
 		{
 			LevelScores scores = DataStorage.Player.GetScores(level.Name);
-			num2 = scores.Scores;
-			this._stars[0].enabled = (num2 > 0);
+			score = scores.Scores;
+			this._stars[0].enabled = (score > 0);
 			// Each star fills over its own band of the score: for Star1 100 and Star2 250, a score
 			// of 175 fills star two to (175-100)/150 = 0.5. A rewarded star always shows full.
-			this._stars[0].fillAmount = (scores.Rewarded[0] ? 1f : ((float)num2 / level.Star1));
-			this._stars[1].enabled = (scores.Rewarded[1] || (num2 > 0 && num2 >= level.Star1));
-			this._stars[1].fillAmount = (scores.Rewarded[1] ? 1f : ((float)(num2 - level.Star1) / (level.Star2 - level.Star1)));
-			this._stars[2].enabled = (scores.Rewarded[2] || (num2 > 0 && num2 >= level.Star2));
-			this._stars[2].fillAmount = (scores.Rewarded[2] ? 1f : ((float)(num2 - level.Star2) / (level.Star3 - level.Star2)));
+			this._stars[0].fillAmount = (scores.Rewarded[0] ? 1f : ((float)score / level.Star1));
+			this._stars[1].enabled = (scores.Rewarded[1] || (score > 0 && score >= level.Star1));
+			this._stars[1].fillAmount = (scores.Rewarded[1] ? 1f : ((float)(score - level.Star1) / (level.Star2 - level.Star1)));
+			this._stars[2].enabled = (scores.Rewarded[2] || (score > 0 && score >= level.Star2));
+			this._stars[2].fillAmount = (scores.Rewarded[2] ? 1f : ((float)(score - level.Star2) / (level.Star3 - level.Star2)));
 		}
 		// The number text exists on both faces, so it is looked up under whichever face is active.
-		this._number = Helper.GetChild<Text>(flag ? this._lock.gameObject : this._unlock.gameObject, "txt_number");
+		this._number = Helper.GetChild<Text>(isLocked ? this._lock.gameObject : this._unlock.gameObject, "txt_number");
 		this._number.text = num.ToString();
-		if (!flag)
+		if (!isLocked)
 		{
-			Image child = Helper.GetChild<Image>(this._unlock.gameObject, "icon");
+			Image icon = Helper.GetChild<Image>(this._unlock.gameObject, "icon");
 			// The icon's first material is kept as the grayscale one, so later Setup calls can
 			// restore it after it has been cleared to null for a completed achievement.
 			if (this._grayscale == null)
 			{
-				this._grayscale = child.material;
+				this._grayscale = icon.material;
 			}
-			Text child2 = Helper.GetChild<Text>(this._unlock.gameObject, "txt_achiv");
-			child.sprite = ResStorage.GetSprite("icons/achievs/" + level.Achiev);
-			child2.text = Mathf.RoundToInt(DataStorage.Player.GetScores(level.Name).Achiev) + "/" + level.AchievVal;
+			Text achievText = Helper.GetChild<Text>(this._unlock.gameObject, "txt_achiv");
+			icon.sprite = ResStorage.GetSprite("icons/achievs/" + level.Achiev);
+			achievText.text = Mathf.RoundToInt(DataStorage.Player.GetScores(level.Name).Achiev) + "/" + level.AchievVal;
 			bool isComplete = DataStorage.Player.GetScores(level.Name).IsComplete;
-			child.material = (isComplete ? null : this._grayscale);
-			Helper.GetChild<Text>(this._unlock.gameObject, "txt_val_score").text = num2.ToString();
+			icon.material = (isComplete ? null : this._grayscale);
+			Helper.GetChild<Text>(this._unlock.gameObject, "txt_val_score").text = score.ToString();
 		}
 	}
 }
