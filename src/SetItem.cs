@@ -23,35 +23,35 @@ internal class SetItem : ExtMonoBeh
 
 	public void Setup()
 	{
-		int num = 0;
-		int num2 = 0;
+		int achievCount = 0;
+		int starCount = 0;
 		for (int i = 0; i < LevelStorage.Sets[this._set].Levels.Count; i++)
 		{
 			LevelModel levelModel = LevelStorage.Sets[this._set].Levels[i];
 			LevelScores scores = DataStorage.Player.GetScores(levelModel.Name);
-			int scores2 = scores.Scores;
+			int score = scores.Scores;
 			// Levels with no score add nothing, even if a star was rewarded.
-			if (scores2 > 0)
+			if (score > 0)
 			{
-				if (scores.Rewarded[0] || scores2 >= levelModel.Star1)
+				if (scores.Rewarded[0] || score >= levelModel.Star1)
 				{
-					num2++;
+					starCount++;
 				}
-				if (scores.Rewarded[1] || scores2 >= levelModel.Star2)
+				if (scores.Rewarded[1] || score >= levelModel.Star2)
 				{
-					num2++;
+					starCount++;
 				}
-				if (scores.Rewarded[2] || scores2 >= levelModel.Star3)
+				if (scores.Rewarded[2] || score >= levelModel.Star3)
 				{
-					num2++;
+					starCount++;
 				}
 				if (DataStorage.Player.GetScores(levelModel.Name).IsComplete)
 				{
-					num++;
+					achievCount++;
 				}
 			}
 		}
-		this._achievs.text = num.ToString();
-		this._stars.text = num2.ToString();
+		this._achievs.text = achievCount.ToString();
+		this._stars.text = starCount.ToString();
 	}
 }
