@@ -38,20 +38,20 @@ internal class TopPlacer : ExtMonoBeh
 		Helper.Clone(Resources.Load<GameObject>("screens/items/top"), base.transform).SetActive(true);
 		this._coins = base.GetChild<Text>("txt_coin");
 		this._jems = base.GetChild<Text>("txt_jem");
-		UnityEngine.UI.Button child = base.GetChild<UnityEngine.UI.Button>("btn_coin");
-		child.onClick.AddListener(new UnityAction(this.OnCoinClick));
-		child.gameObject.SetActive(this._showCoin);
-		UnityEngine.UI.Button child2 = base.GetChild<UnityEngine.UI.Button>("btn_jem");
-		child2.onClick.AddListener(new UnityAction(this.OnJemClick));
-		child2.gameObject.SetActive(this._showJem);
+		UnityEngine.UI.Button btnCoin = base.GetChild<UnityEngine.UI.Button>("btn_coin");
+		btnCoin.onClick.AddListener(new UnityAction(this.OnCoinClick));
+		btnCoin.gameObject.SetActive(this._showCoin);
+		UnityEngine.UI.Button btnJem = base.GetChild<UnityEngine.UI.Button>("btn_jem");
+		btnJem.onClick.AddListener(new UnityAction(this.OnJemClick));
+		btnJem.gameObject.SetActive(this._showJem);
 		// Android always hides the subscription button, whatever the flag says.
 		if (Application.platform == RuntimePlatform.Android)
 		{
 			this._showSub = false;
 		}
-		UnityEngine.UI.Button child3 = base.GetChild<UnityEngine.UI.Button>("btn_sub");
-		child3.onClick.AddListener(new UnityAction(this.OnSubClick));
-		child3.gameObject.SetActive(this._showSub);
+		UnityEngine.UI.Button btnSub = base.GetChild<UnityEngine.UI.Button>("btn_sub");
+		btnSub.onClick.AddListener(new UnityAction(this.OnSubClick));
+		btnSub.gameObject.SetActive(this._showSub);
 		this._back = base.GetChild<UnityEngine.UI.Button>("btn_back");
 		this._back.onClick.AddListener(delegate()
 		{
