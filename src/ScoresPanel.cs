@@ -22,14 +22,14 @@ internal class ScoresPanel : ExtMonoBeh
 		{
 			// Lerp with factor deltaTime moves a small share of the gap each frame; when rounding
 			// would stall at the same value, it steps by one so it always reaches the target.
-			float num = Mathf.Lerp(this._curScores, GameContext.Instance.CurScores, 1f * Time.deltaTime);
-			if (Mathf.RoundToInt(num) == this._curScores)
+			float next = Mathf.Lerp(this._curScores, GameContext.Instance.CurScores, 1f * Time.deltaTime);
+			if (Mathf.RoundToInt(next) == this._curScores)
 			{
 				this._curScores++;
 			}
 			else
 			{
-				this._curScores = Mathf.RoundToInt(num);
+				this._curScores = Mathf.RoundToInt(next);
 			}
 			this._val.text = this._curScores.ToString();
 		}
