@@ -365,11 +365,11 @@ class BeeView: ExtMonoBeh
 
             if (isCar)
             {
-                var carType = GetCar(col);
-                if (carType != null)
+                var car = GetCar(col);
+                if (car != null)
                 {
-                    GameContext.Controller.Achiev.DodgeCar(carType.CarType,
-                        Mathf.RoundToInt(GameContext.Controller.TakeDodge(val, carType.CarType)));
+                    GameContext.Controller.Achiev.DodgeCar(car.CarType,
+                        Mathf.RoundToInt(GameContext.Controller.TakeDodge(val, car.CarType)));
 
                     if (val > 0.85)
                     {
@@ -389,7 +389,7 @@ class BeeView: ExtMonoBeh
                         _dodgesFx[col].SetActive(true);
                     }
 
-                    if (carType.IsLectricity())
+                    if (car.IsLectricity())
                     {
                         GameContext.Controller.Achiev.Electricity(val);
                     }
