@@ -16,13 +16,13 @@ internal class LooseItem : ExtMonoBeh
 
 	private UnityEngine.UI.Button _item1;
 
-	private Text txt_endless_adv;
+	private Text _endlessAdv;
 
 	private void Awake()
 	{
 		this._price = base.GetChild<Text>("txt_price");
 		this._item1 = base.GetChild<UnityEngine.UI.Button>("item1");
-		this.txt_endless_adv = base.GetChild<Text>("txt_continued_endless_adv");
+		this._endlessAdv = base.GetChild<Text>("txt_continued_endless_adv");
 		UnityEngine.UI.Button componentInChildren = base.GetComponentInChildren<UnityEngine.UI.Button>();
 		if (componentInChildren != null)
 		{
@@ -73,16 +73,16 @@ internal class LooseItem : ExtMonoBeh
 		// hidden.
 		if (GameData.ArcadeMission == null && GameData.LevelData == null)
 		{
-			if (this.txt_endless_adv != null)
+			if (this._endlessAdv != null)
 			{
 				int num = 2;
 				if (GameData.EndlessVideoCount >= num)
 				{
-					this.txt_endless_adv.text = Lang.Get("txt_continue") + " （" + 0 + "/" + num + "）";
+					this._endlessAdv.text = Lang.Get("txt_continue") + " （" + 0 + "/" + num + "）";
 				}
 				else
 				{
-					this.txt_endless_adv.text = string.Concat(new object[]
+					this._endlessAdv.text = string.Concat(new object[]
 					{
 						Lang.Get("txt_continue"),
 						" （",
