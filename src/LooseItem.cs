@@ -23,10 +23,10 @@ internal class LooseItem : ExtMonoBeh
 		this._price = base.GetChild<Text>("txt_price");
 		this._item1 = base.GetChild<UnityEngine.UI.Button>("item1");
 		this._endlessAdv = base.GetChild<Text>("txt_continued_endless_adv");
-		UnityEngine.UI.Button componentInChildren = base.GetComponentInChildren<UnityEngine.UI.Button>();
-		if (componentInChildren != null)
+		UnityEngine.UI.Button button = base.GetComponentInChildren<UnityEngine.UI.Button>();
+		if (button != null)
 		{
-			componentInChildren.onClick.AddListener(new UnityAction(this.OnClick));
+			button.onClick.AddListener(new UnityAction(this.OnClick));
 		}
 	}
 
