@@ -26,7 +26,7 @@ internal class LooseItem : ExtMonoBeh
 		UnityEngine.UI.Button button = base.GetComponentInChildren<UnityEngine.UI.Button>();
 		if (button != null)
 		{
-			button.onClick.AddListener(new UnityAction(this.OnClick));
+			button.onClick.AddListener(this.OnClick);
 		}
 	}
 
