@@ -57,7 +57,7 @@ internal class NewsItem : ExtMonoBeh
 		yield return www;
 		Texture2D texture = www.texture;
 		// Pivot 0.5, 0.5 centers the sprite on the downloaded texture of any size.
-		this._icon.sprite = Sprite.Create(texture, new Rect(0f, 0f, (float)texture.width, (float)texture.height), new Vector2(0.5f, 0.5f));
+		this._icon.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 		this._icon.enabled = true;
 		yield break;
 	}
