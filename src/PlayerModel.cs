@@ -441,7 +441,7 @@ class PlayerModel : IWantSave
 			var scorez = GetScoresForTop();
 			// skey is the MD5 of the four values with fixed separators. Example: scores 120, loose
 			// 2, coins 30, blocks 5 hashes "fudog120bouncer2.30.5".
-			var levelName = Helper.Md5Sum("fudog"
+			var skey = Helper.Md5Sum("fudog"
 				+ scorez.Scores + "bouncer" + scorez.Loose
 				+ "." + scorez.Coins
 				+ "." + scorez.Blocks);
@@ -452,7 +452,7 @@ class PlayerModel : IWantSave
 				"&l=" + scorez.Loose +
 				"&c=" + scorez.Coins +
 				"&b=" + scorez.Blocks +
-				"&skey=" + levelName +
+				"&skey=" + skey +
 				"&n=" + Uri.EscapeDataString(Name)
 			);
 		}
