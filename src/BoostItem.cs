@@ -62,31 +62,30 @@ class BoostItem : ExtMonoBeh
 
     private void OnBuyClick()
     {
-        var fine = -1;
+        var slot = -1;
         for (var i = 0; i < GameData.Equips.Length; i++)
             if (GameData.Equips[i] == Equip.None)
             {
-                fine = i;
+                slot = i;
                 break;
             }
 
         // With no free slot a buy charges nothing.
-        if (fine < 0)
+        if (slot < 0)
         {
             return;
         }
 
-        // Despite its name, index holds the price.
-        var index = Price;
+        var price = Price;
         // Short on coins, the missing amount is passed in the screen name string.
-        if (DataStorage.Player.Coins < index)
+        if (DataStorage.Player.Coins < price)
         {
-            GameContext.Instance.SwitchScreen("not_enough coin " + (index - DataStorage.Player.Coins));
+            GameContext.Instance.SwitchScreen("not_enough coin " + (price - DataStorage.Player.Coins));
             return;
         }
 
-        DataStorage.Player.Pay(ResType.Coin, index, ResPlace.Equip, _type.ToString());
-        GameData.Equips[fine] = _type;
+        DataStorage.Player.Pay(ResType.Coin, price, ResPlace.Equip, _type.ToString());
+        GameData.Equips[slot] = _type;
     }
 
     /// <summary>
