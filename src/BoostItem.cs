@@ -131,13 +131,12 @@ class BoostItem : ExtMonoBeh
         var freeSlots = GameData.Equips.Length - helmets - umb - ove;
 
         var count = 0;
-        var sum = Price;
 
         if (_count != null)
         {
             _count.text = count.ToString();
         }
-        _price.text = sum.ToString();
+        _price.text = Price.ToString();
 
         // Exactly one of buy and use is shown; buy alone is shown when there is no use button.
         _buy.gameObject.SetActive(count == 0 || freeSlots == 0 || _use == null);
