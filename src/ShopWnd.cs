@@ -222,17 +222,17 @@ class ShopWnd : GuiScreen
         int idx = 0;
         for (int i = 0; i < param.ups.Count; i++)
         {
-            var fuel = param.ups[i].param;
+            var paramName = param.ups[i].param;
 
             // These handling stats are scaled by 10 before rounding so fractional values display
             // as whole numbers, for example 0.35 becomes 4.
-            if (fuel == "handling" || fuel == "rain_handling" || fuel == "umbrella_handling")
+            if (paramName == "handling" || paramName == "rain_handling" || paramName == "umbrella_handling")
             {
-                GetItem(idx++).Setup("param_" + fuel, Mathf.RoundToInt(param.GetParamVal(fuel) * 10), false);
+                GetItem(idx++).Setup("param_" + paramName, Mathf.RoundToInt(param.GetParamVal(paramName) * 10), false);
             }
             else
             {
-                GetItem(idx++).Setup("param_" + fuel, Mathf.RoundToInt(param.GetParamVal(fuel)), false);
+                GetItem(idx++).Setup("param_" + paramName, Mathf.RoundToInt(param.GetParamVal(paramName)), false);
             }
         }
         // Rows left over from a flyer with more stats are hidden.
