@@ -46,7 +46,7 @@ class BankCoinsWnd : GuiScreen
 
     private void ShowParams()
     {
-        var flagOn = false;
+        var hasBonusWait = false;
         var product = DataStorage.Inapps.FirstOrDefault(x => x.Sku == "adv_coins");
         _adrewards.text = product != null ? "+" + product.Value : "+30";
         int nCurAdTimes = PlayerPrefs.GetInt("TaldaTo_Video_Coins_Today", 0);
@@ -87,7 +87,7 @@ class BankCoinsWnd : GuiScreen
                 strSec = "" + restsec;
             _adbonustime.text = "" + min + " : " + strSec;
 
-            flagOn = true;
+            hasBonusWait = true;
         }
 
         for (int i = 0; i < _rewards.Length; i++)
@@ -99,7 +99,7 @@ class BankCoinsWnd : GuiScreen
             _buy[i].text = "" + product1.BuyValue;
         }
 
-        if (flagOn)
+        if (hasBonusWait)
         {
             // While the cooldown runs, the window refreshes every second until it passes.
             StartCoroutine(RefreshWaitWnd());
