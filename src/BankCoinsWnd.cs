@@ -64,7 +64,7 @@ class BankCoinsWnd : GuiScreen
             _btnBuy0.gameObject.SetActive(false);
             _btnBuy0Dis.gameObject.SetActive(true);
         }
-        else if (sec > 300)
+        else if (sec > (int)DataStorage.ConstVal.TIMER_VIDEO_BANK)
         {
             _adbonus.gameObject.SetActive(false);
             _btnBuy0.gameObject.SetActive(true);
@@ -77,7 +77,7 @@ class BankCoinsWnd : GuiScreen
             _btnBuy0Dis.gameObject.SetActive(true);
 
             // Remaining cooldown as minutes and zero-padded seconds, e.g. 125 s gives "2 : 05".
-            int remainsec = 300 - sec;
+            int remainsec = (int)DataStorage.ConstVal.TIMER_VIDEO_BANK - sec;
             int min = remainsec / 60;
             int restsec = remainsec % 60;
             string strSec;

@@ -80,7 +80,7 @@ class BankJemWnd : GuiScreen
             _btnBuy0.gameObject.SetActive(false);
             _btnBuy0Dis.gameObject.SetActive(true);
         }
-        else if (ad_diff > 300)
+        else if (ad_diff > (int)DataStorage.ConstVal.TIMER_VIDEO_BANK)
         {
             _adbonus.gameObject.SetActive(false);
             _btnBuy0.gameObject.SetActive(true);
@@ -94,7 +94,7 @@ class BankJemWnd : GuiScreen
 
             // Remaining wait split into minutes and zero-padded seconds, e.g. ad_diff 175 gives
             // 125 seconds, shown as "2 : 05".
-            int diff = 300 - ad_diff;
+            int diff = (int)DataStorage.ConstVal.TIMER_VIDEO_BANK - ad_diff;
             int minute = diff / 60;
             int second = diff % 60;
 
