@@ -82,13 +82,13 @@ internal class TaskItem : ExtMonoBeh
 	}
 
 	/// <summary>
-	/// Type 0 marks an empty slot; only one of the two views is visible at a time.
+	/// Type None marks an empty slot; only one of the two views is visible at a time.
 	/// </summary>
 	public void Setup(UserTask task)
 	{
 		this._task = task;
 		this._arcade = null;
-		if (this._task.Type == 0)
+		if (this._task.Type == TaskType.None)
 		{
 			this._empty.Visible = true;
 			this._progress.Visible = false;
@@ -105,7 +105,7 @@ internal class TaskItem : ExtMonoBeh
 		// Task and Arcade are exclusive; setting one clears the other.
 		this._task = null;
 		this._arcade = task;
-		if (this._arcade.Task.Type == 0)
+		if (this._arcade.Task.Type == ArcadeTaskType.None)
 		{
 			this._empty.Visible = true;
 			this._progress.Visible = false;
