@@ -101,10 +101,10 @@ class Pager:ExtMonoBeh
                 {
                     Setup(count);
                 }
-                float _pageNorm = _pageSize / Scroller.content.sizeDelta.x;
+                float pageNorm = _pageSize / Scroller.content.sizeDelta.x;
                 // Page index from the normalized position, e.g. page 1000 and content 3000 give
                 // 0.333 per page, so 0.5 selects page 1.
-                Highlight((int)(Scroller.normalizedPosition.x / _pageNorm));
+                Highlight((int)(Scroller.normalizedPosition.x / pageNorm));
             }
             else
             {
@@ -119,8 +119,8 @@ class Pager:ExtMonoBeh
                 {
                     Setup(count);
                 }
-                float _pageNorm = _pageSize / Scroller.content.sizeDelta.y;
-                Highlight((int)(Scroller.normalizedPosition.y / _pageNorm));
+                float pageNorm = _pageSize / Scroller.content.sizeDelta.y;
+                Highlight((int)(Scroller.normalizedPosition.y / pageNorm));
             }
         }
     }
