@@ -107,14 +107,14 @@ class TweenWait : Tween
 
 class TweenRotate : Tween
 {
-    private float _endPos;
+    private float _endAngle;
     private readonly Transform _target;
-    private float _startPos;
+    private float _startAngle;
 
     public TweenRotate(float tm, Transform target, float angle) : base(tm)
     {
         _target = target;
-        _endPos = angle;
+        _endAngle = angle;
     }
 
     /// <summary>
@@ -123,8 +123,8 @@ class TweenRotate : Tween
     public override void DoAlive()
     {
         base.DoAlive();
-        _startPos = _target.localEulerAngles.z;
-        _endPos = _endPos + _startPos;
+        _startAngle = _target.localEulerAngles.z;
+        _endAngle = _endAngle + _startAngle;
     }
 
     public override void DoUpdate(float dt)
@@ -133,7 +133,7 @@ class TweenRotate : Tween
         var p = _target.localEulerAngles;
         // Progress (Duration - Timer) / Duration goes from 0 to 1. With zero duration the first
         // update finishes, so the end value is used instead of dividing.
-        p.z = IsDone ? _endPos : Mathf.Lerp(_startPos, _endPos, (Duration - Timer) / Duration);
+        p.z = IsDone ? _endAngle : Mathf.Lerp(_startAngle, _endAngle, (Duration - Timer) / Duration);
         _target.localEulerAngles = p;
     }
 }
@@ -166,25 +166,25 @@ class TweenColor : Tween
 class TweenScale : Tween
 {
     private readonly Transform _target;
-    private readonly Vector3 _endPos;
-    private Vector3 _startPos;
+    private readonly Vector3 _endScale;
+    private Vector3 _startScale;
 
     public TweenScale(float tm, Transform target, float scale) : base(tm)
     {
         _target = target;
-        _endPos = new Vector3(scale, scale, scale);
+        _endScale = new Vector3(scale, scale, scale);
     }
 
     public override void DoAlive()
     {
         base.DoAlive();
-        _startPos = _target.localScale;
+        _startScale = _target.localScale;
     }
 
     public override void DoUpdate(float dt)
     {
         base.DoUpdate(dt);
-        _target.localScale = IsDone ? _endPos : Vector3.Lerp(_startPos, _endPos, (Duration - Timer) / Duration);
+        _target.localScale = IsDone ? _endScale : Vector3.Lerp(_startScale, _endScale, (Duration - Timer) / Duration);
     }
 }
 
