@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -58,27 +57,27 @@ internal class TaskItem : ExtMonoBeh
 		this._empty = base.GetChild<EmptyTaskView>("fon_lock");
 		// Each inner event is chained to re-raise the matching slot event, so listeners learn
 		// which slot fired.
-		this._empty.OnSpeedupTask = (UnityAction)Delegate.Combine(this._empty.OnSpeedupTask, new UnityAction(delegate()
+		this._empty.OnSpeedupTask += delegate()
 		{
 			this.OnSpeedupTask(this);
-		}));
-		this._empty.OnSpeedupVideoTask = (UnityAction)Delegate.Combine(this._empty.OnSpeedupVideoTask, new UnityAction(delegate()
+		};
+		this._empty.OnSpeedupVideoTask += delegate()
 		{
 			this.OnSpeedupVideoTask(this);
-		}));
-		this._empty.OnRefreshTask = (UnityAction)Delegate.Combine(this._empty.OnRefreshTask, new UnityAction(delegate()
+		};
+		this._empty.OnRefreshTask += delegate()
 		{
 			this.OnRefreshTask(this);
-		}));
+		};
 		this._progress = base.GetChild<ProgressTaskView>("fon_unlock");
-		this._progress.OnDeleteTask = (UnityAction)Delegate.Combine(this._progress.OnDeleteTask, new UnityAction(delegate()
+		this._progress.OnDeleteTask += delegate()
 		{
 			this.OnDeleteTask(this);
-		}));
-		this._progress.OnRewardTask = (UnityAction)Delegate.Combine(this._progress.OnRewardTask, new UnityAction(delegate()
+		};
+		this._progress.OnRewardTask += delegate()
 		{
 			this.OnRewardTask(this);
-		}));
+		};
 	}
 
 	/// <summary>
