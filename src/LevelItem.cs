@@ -37,8 +37,8 @@ internal class LevelItem : ExtMonoBeh
 		this._stars[1] = base.GetChild<Image>("star1");
 		this._stars[2] = base.GetChild<Image>("star2");
 		this._unlock = base.GetChild<Image>("unlock");
-		this._play.onClick.AddListener(new UnityAction(this.OnItemClick));
-		this._achiev.onClick.AddListener(new UnityAction(this.OnAchievClick));
+		this._play.onClick.AddListener(this.OnItemClick);
+		this._achiev.onClick.AddListener(this.OnAchievClick);
 	}
 
 	private void OnItemClick()

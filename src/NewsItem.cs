@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using utils;
 
@@ -25,7 +24,7 @@ internal class NewsItem : ExtMonoBeh
 		this._desc = base.GetChild<Text>("txt_desc");
 		this._icon = base.GetChild<Image>("icon");
 		UnityEngine.UI.Button child = base.GetChild<UnityEngine.UI.Button>("btn_play");
-		child.onClick.AddListener(new UnityAction(this.OnPlayClick));
+		child.onClick.AddListener(this.OnPlayClick);
 	}
 
 	private void OnPlayClick()

@@ -51,16 +51,16 @@ internal class ProgressTaskView : ExtMonoBeh
 		this._btnPlay = base.GetChild<UnityEngine.UI.Button>("btn_play");
 		if (this._get != null)
 		{
-			this._get.onClick.AddListener(new UnityAction(this.OnReward));
+			this._get.onClick.AddListener(this.OnReward);
 		}
 		if (this._btnPlay != null)
 		{
-			this._btnPlay.onClick.AddListener(new UnityAction(this.OnPlay));
+			this._btnPlay.onClick.AddListener(this.OnPlay);
 		}
 		this._btnClose = base.GetChild<UnityEngine.UI.Button>("btn_close");
 		if (this._btnClose != null)
 		{
-			this._btnClose.onClick.AddListener(new UnityAction(this.OnDelete));
+			this._btnClose.onClick.AddListener(this.OnDelete);
 		}
 	}
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
@@ -39,10 +38,10 @@ internal class TopPlacer : ExtMonoBeh
 		this._coins = base.GetChild<Text>("txt_coin");
 		this._jems = base.GetChild<Text>("txt_jem");
 		UnityEngine.UI.Button btnCoin = base.GetChild<UnityEngine.UI.Button>("btn_coin");
-		btnCoin.onClick.AddListener(new UnityAction(this.OnCoinClick));
+		btnCoin.onClick.AddListener(this.OnCoinClick);
 		btnCoin.gameObject.SetActive(this._showCoin);
 		UnityEngine.UI.Button btnJem = base.GetChild<UnityEngine.UI.Button>("btn_jem");
-		btnJem.onClick.AddListener(new UnityAction(this.OnJemClick));
+		btnJem.onClick.AddListener(this.OnJemClick);
 		btnJem.gameObject.SetActive(this._showJem);
 		// Android always hides the subscription button, whatever the flag says.
 		if (Application.platform == RuntimePlatform.Android)
@@ -50,7 +49,7 @@ internal class TopPlacer : ExtMonoBeh
 			this._showSub = false;
 		}
 		UnityEngine.UI.Button btnSub = base.GetChild<UnityEngine.UI.Button>("btn_sub");
-		btnSub.onClick.AddListener(new UnityAction(this.OnSubClick));
+		btnSub.onClick.AddListener(this.OnSubClick);
 		btnSub.gameObject.SetActive(this._showSub);
 		this._back = base.GetChild<UnityEngine.UI.Button>("btn_back");
 		this._back.onClick.AddListener(delegate()
