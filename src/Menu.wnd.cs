@@ -89,7 +89,7 @@ class MenuWnd : GuiScreen
 
     public void ShowTaskFon()
     {
-		int activePromoCount = 0;
+		int claimableCount = 0;
 		
 		// Survival counts tasks whose progress has reached the target; otherwise arcade tasks
 		// whose timer is exactly zero count.
@@ -98,7 +98,7 @@ class MenuWnd : GuiScreen
 			for (int i = 0; i < DataStorage.Player.Tasks.Count; i++) 
 			{
 				if (DataStorage.Player.Tasks[i].Progress >= DataStorage.Player.Tasks[i].Value)
-					activePromoCount++;
+					claimableCount++;
 			}
 		}
 		else
@@ -106,15 +106,15 @@ class MenuWnd : GuiScreen
 			for (int i = 0; i < DataStorage.Player.ArcadeTasks.Count; i++) 
 			{
 				if (DataStorage.Player.ArcadeTasks[i].Timer == 0)
-					activePromoCount++;
+					claimableCount++;
 			}
 		}
-		_taskCount.text = activePromoCount.ToString();
+		_taskCount.text = claimableCount.ToString();
 	}
 
     public void ShowRatingFon()
     {
-		int activePromoCount = 0;
+		int claimableCount = 0;
 		
 		int achieveSuccess = 0;
         for (int i = 0; i < ALevelStorage.Levels.Count; i++) {
@@ -141,15 +141,15 @@ class MenuWnd : GuiScreen
 				{
 					var curVal = param.Values[curlvl];
 					if (progress[i] >= curVal)
-						activePromoCount++;
+						claimableCount++;
 				}
 				
 			}
 		
-		_ratingCount.text = activePromoCount.ToString();
+		_ratingCount.text = claimableCount.ToString();
 		
 		// The badge is only visible when something can be claimed.
-		if(activePromoCount > 0)
+		if(claimableCount > 0)
 			_ratingFon.gameObject.SetActive(true);
 		else
         	_ratingFon.gameObject.SetActive(false);
